@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Preference.
+/// </summary>
+public class Preference {
+}
