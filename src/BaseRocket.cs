@@ -127,7 +127,7 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 				Tile tile = slots[i];
 				if (Utils.IsExplodedByRocket(tile))
 				{
-					TileRegion.instance.RemoveBoxes(tile.ToList(), true, false);
+					TileRegion.instance.RemoveBoxes(CUtils.ToList(tile), true, false);
 				}
 			}
 			yield return(new WaitForSeconds(0.1f));

@@ -28,7 +28,7 @@ public class BoomBooster : Booster
 		    // the bomb explodes that lie inside the board are kept, and the drop uses them.
 		    MonoUtil.instance.RemoveHighlights();
 
-		    explodeBoxes = TileRegion.instance.GetTilesAround(currentPos).
+		    explodeBoxes = TileRegion.instance.GetTilesAround(currentPos, 1).
 		                   FindAll(x => Utils.IsExplodedByBomb(x)
 		                   && TileRegion.instance.IsInBoard(x.position));
 		    MonoUtil.instance.Highlight(explodeBoxes);

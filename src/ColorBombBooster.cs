@@ -6,7 +6,7 @@ using Bravivio;
 public class ColorBombBooster : Booster  {
 	
 	public ColorBombBooster() {
-		boosterType = (int)Type.ColorBomb;
+		boosterType = COLOR_BOMB;
 	}
 
 	protected override bool HandleDragging(Vector3 pos) {
@@ -41,7 +41,7 @@ public class ColorBombBooster : Booster  {
 	protected override bool IsValidTile () {
 		// Only a Normal box that is inside the board can be colour-bombed.
 		return currentTile != null && currentTile is Box
-			&& ((Box)currentTile).boxType == Box.Type.Normal
+			&& ((Box)currentTile).boxType == Box.BoxType.Normal
 			&& TileRegion.instance.IsInBoard(currentTile.position);
 	}
 }

@@ -5,7 +5,7 @@ using Bravivio;
 public class CutterBooster : Booster  {
 	
 	public CutterBooster() {
-		boosterType = (int)Type.Cutter;
+		boosterType = CUTTER;
 	}
 	
 	protected override bool IsValidTile () {

@@ -3,7 +3,7 @@ using Bravivio;
 
 public class HammerBooster : Booster  {
 	public HammerBooster() {
-		boosterType = (int)Type.Hammer;
+		boosterType = HAMMER;
 	}
 	
 	protected override bool IsValidTile () {

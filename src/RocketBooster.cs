@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 public class RocketBooster : Booster  {
 
 	public RocketBooster() : base() {
-		boosterType = (int) Type.Rocket;
+		boosterType = ROCKET;
 	}
 	
 	protected override bool IsValidTile () {

@@ -1,0 +1,25 @@
+public class YesNoDialog : Dialog
+{
+	public System.Action onYesClick;
+	public System.Action onNoClick;
+
+	public void OnYesClick()
+	{
+		Sound.instance.PlayButton(Sound.Button.Default);
+		if (onYesClick != null)
+		{
+			onYesClick();
+		}
+		Close();
+	}
+
+	public void OnNoClick()
+	{
+		Sound.instance.PlayButton(Sound.Button.Default);
+		if (onNoClick != null)
+		{
+			onNoClick();
+		}
+		Close();
+	}
+}
