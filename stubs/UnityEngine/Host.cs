@@ -616,7 +616,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (((field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && IsSerializable(field.FieldType))
+					if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && IsSerializable(field.FieldType))
 					{
 						yield return field;
 					}
