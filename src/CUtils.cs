@@ -180,38 +180,20 @@ public static class CUtils
 	}
 
 	/// <summary>
-	/// Only Android can tell, through its package manager.
+	/// Only Android's package manager can tell, through the Java bridge that the engine stand-in
+	/// lacks; off Android no app counts as installed.
 	/// </summary>
 	public static bool IsAppInstalled(string package)
 	{
-		if (Application.platform != RuntimePlatform.Android)
-		{
-			return false;
-		}
-		// The package manager is reached through the Java bridge, which the engine stand-in lacks.
 		return false;
 	}
 
 	/// <summary>
-	/// The Graph API address of a profile picture; null arguments are left out.
+	/// The Graph API address of a profile picture of that size (and type, when one is given).
 	/// </summary>
 	public static string GetFacePictureURL(string facebookID, int? width, int? height, string type)
 	{
-		List<string> query = new List<string>();
-		if (width.HasValue)
-		{
-			query.Add("width=" + width.Value);
-		}
-		if (height.HasValue)
-		{
-			query.Add("height=" + height.Value);
-		}
-		if (type != null)
-		{
-			query.Add("type=" + type);
-		}
-		string url = "https://graph.facebook.com/" + facebookID + "/picture";
-		return query.Count == 0 ? url : url + "?" + string.Join("&", query);
+		return "https://graph.facebook.com/" + facebookID + "/picture?width=" + width + "&height=" + height + (type == null ? "" : "&type=" + type);
 	}
 
 	/// <summary>

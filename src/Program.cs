@@ -23,7 +23,14 @@ public static class Program
 			if (line.Trim().Length > 0)
 			{
 				Console.WriteLine("> " + line.Trim());
-				Console.WriteLine(Run(line));
+				try
+				{
+					Console.WriteLine(Run(line));
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("cannot do that here: " + e.Message);
+				}
 			}
 		}
 	}
