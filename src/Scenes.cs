@@ -251,6 +251,7 @@ public static class Scenes
 
 		YesNoDialog yesNo = YesNo<YesNoDialog>("YesNoDialog");
 		GuideDialog ok = Guide("OkDialog");
+		ok.allowEscape = false;
 		Dialog promotePopup = DialogPrefab<Dialog>("PromotePopupDialog");
 
 		dialogPrefabs = new Dialog[] { quit, promoteQuit, settings, shop, invite, start, end, booster, guide, freeCoins, yesNo, ok, promotePopup };

@@ -21,7 +21,7 @@ public class MapTests : Play
 	}
 
 	[Fact] // A level button opens its start dialog with stars, goals and a friend's avatar; Start plays that level.
-	public void StartLevel()
+	public void StartDialog()
 	{
 		LevelController.SetUnlockLevel(4);
 		LevelController.SetNumStar(4, 2);

@@ -17,6 +17,7 @@ public abstract class Play : IDisposable
 	{
 		Host.PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		UnityEngine.Random.InitState(7);
+		Host.errors.Clear();
 		Program.Launch();
 	}
 

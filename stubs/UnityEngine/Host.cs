@@ -133,7 +133,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();
-			errors.Clear();
 			pendingScene = null;
 			activeScene = -1;
 			frameCount = 0;
