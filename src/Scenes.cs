@@ -431,6 +431,11 @@ public static class Scenes
 		top.star1 = MakeImage("Star1", top.transform);
 		top.star2 = MakeImage("Star2", top.transform);
 		top.star3 = MakeImage("Star3", top.transform);
+		top.starProgress.transform.localScale = new Vector3(0, 1, 1);
+		foreach (Image star in new[] { top.star1, top.star2, top.star3 })
+		{
+			star.gameObject.SetActive(false);
+		}
 
 		MainController main = Make<MainController>("MainController", canvas);
 		main.topInfo = top;

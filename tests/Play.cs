@@ -31,6 +31,12 @@ public abstract class Play : IDisposable
 		return screen;
 	}
 
+	/// <summary>The code of a visible board cell on the last screen, row 0 at the bottom.</summary>
+	protected string Cell(int col, int row)
+	{
+		return screen.Split('\n')[9 - row].Substring(2 + 4 * col, 3).Trim();
+	}
+
 	/// <summary>Opens a level from the map as a player who has unlocked it.</summary>
 	protected string StartLevel(int level)
 	{
