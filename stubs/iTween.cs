@@ -9,16 +9,11 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
+	/// <summary>Linear, or else an ease out.</summary>
 	public enum EaseType
 	{
-		easeInQuad,
-		easeOutQuad,
-		easeInOutQuad,
-		easeInOutSine,
 		easeOutExpo,
-		easeOutBack,
-		linear,
-		spring
+		linear
 	}
 
 	enum Kind

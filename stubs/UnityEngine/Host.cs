@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static int frameCount;
 		public static int activeScene = -1;
 
-		static int serial;
 		static int holdAwake;
 		static bool inFrame;
 		static int? pendingScene;
@@ -33,11 +32,6 @@ namespace UnityEngine
 		static readonly List<(MonoBehaviour owner, string method, double due, int frame)> invokes = new List<(MonoBehaviour, string, double, int)>();
 		static readonly List<(Object target, double due)> destroyQueue = new List<(Object, double)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-
-		internal static int NextSerial()
-		{
-			return ++serial;
-		}
 
 		/// <summary>Every live object, in hierarchy order (the last is drawn on top).</summary>
 		public static List<GameObject> Objects
@@ -473,14 +467,9 @@ namespace UnityEngine
 			invokes.Add((owner, method, Time.now + delay, inFrame ? frameCount : frameCount - 1));
 		}
 
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
+		internal static void CancelInvokes(MonoBehaviour owner)
 		{
-			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.owner == owner && i.method == method);
+			invokes.RemoveAll(i => i.owner == owner);
 		}
 
 		// ---- reflection ----
@@ -569,7 +558,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(source.name);
 			copy.activeSelfFlag = source.activeSelfFlag;
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			RectTransform from = (RectTransform)source.transform, to = (RectTransform)copy.transform;
 			to.localPosition = from.localPosition;
 			to.localScale = from.localScale;

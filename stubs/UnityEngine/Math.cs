@@ -86,8 +86,6 @@ namespace UnityEngine
 		}
 
 		public static Quaternion identity { get { return new Quaternion(Vector3.zero); } }
-
-		public static Quaternion Euler(float x, float y, float z) { return new Quaternion(new Vector3(x, y, z)); }
 	}
 
 	public struct Rect
@@ -103,17 +101,10 @@ namespace UnityEngine
 		}
 
 		public Vector2 size { get { return new Vector2(width, height); } }
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-		}
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
@@ -122,12 +113,7 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random

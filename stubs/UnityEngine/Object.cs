@@ -113,24 +113,13 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfFlag = true;
 		internal bool keptOnLoad;
-		internal readonly int serial;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
-		public GameObject(string name, params Type[] types)
+		public GameObject(string name)
 		{
 			this.name = name;
-			serial = Host.NextSerial();
 			Attach(new RectTransform());
 			Host.Created(this);
-			foreach (Type type in types)
-			{
-				AddComponent(type);
-			}
 		}
 
 		public Transform transform
@@ -168,11 +157,6 @@ namespace UnityEngine
 			Host.ActiveChanged(this, before);
 		}
 
-		public bool CompareTag(string value)
-		{
-			return tag == value;
-		}
-
 		internal void Attach(Component component)
 		{
 			component.owner = this;
@@ -191,11 +175,6 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		}
 
 		public T GetComponent<T>()
@@ -297,11 +276,6 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return owner.GetComponentInChildren<T>();
@@ -312,15 +286,6 @@ namespace UnityEngine
 			return owner.GetComponents<T>();
 		}
 
-		public void SendMessage(string methodName, object value = null)
-		{
-			owner.SendMessage(methodName, value);
-		}
-
-		public bool CompareTag(string value)
-		{
-			return owner.tag == value;
-		}
 	}
 
 	public class Behaviour : Component
@@ -356,14 +321,6 @@ namespace UnityEngine
 			return Host.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.done = true;
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			Host.StopCoroutines(this);
@@ -377,23 +334,9 @@ namespace UnityEngine
 
 		public void CancelInvoke()
 		{
-			Host.CancelInvokes(this, null);
+			Host.CancelInvokes(this);
 		}
 
-		public void CancelInvoke(string methodName)
-		{
-			Host.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Host.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction

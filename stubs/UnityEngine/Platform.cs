@@ -61,11 +61,6 @@ namespace UnityEngine
 		{
 			return position;
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return position;
-		}
 	}
 
 	/// <summary>Saved data, written through to the file that Host.PrefsFile names.</summary>
@@ -88,7 +83,7 @@ namespace UnityEngine
 						{
 							string[] parts = line.Split('\t');
 							string text = Uri.UnescapeDataString(parts[2]);
-							values[Uri.UnescapeDataString(parts[0])] = parts[1] == "i" ? int.Parse(text) : parts[1] == "f" ? float.Parse(text, System.Globalization.CultureInfo.InvariantCulture) : (object)text;
+							values[Uri.UnescapeDataString(parts[0])] = parts[1] == "i" ? int.Parse(text) : (object)text;
 						}
 					}
 				}
@@ -108,18 +103,10 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Save();
-		}
 
 		public static void DeleteAll()
 		{
@@ -129,8 +116,8 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			IEnumerable<string> lines = Values.Select(pair => Uri.EscapeDataString(pair.Key) + "\t" + (pair.Value is int ? "i" : pair.Value is float ? "f" : "s") + "\t"
-				+ Uri.EscapeDataString(Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture)));
+			IEnumerable<string> lines = Values.Select(pair => Uri.EscapeDataString(pair.Key) + "\t" + (pair.Value is int ? "i" : "s") + "\t"
+				+ Uri.EscapeDataString(pair.Value.ToString()));
 			File.WriteAllLines(loadedFrom, lines);
 		}
 	}
@@ -156,37 +143,17 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform
-	{
-		LinuxPlayer,
-		WindowsPlayer,
-		OSXPlayer,
-		Android,
-		IPhonePlayer
-	}
-
 	public static class Application
 	{
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.LinuxPlayer; }
-		}
-
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("[open] " + url);
-		}
-
-		public static void Quit()
-		{
-			Console.WriteLine("[quit]");
 		}
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
@@ -257,16 +224,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public bool isDone
-		{
-			get { return true; }
-		}
-
-		public string text
-		{
-			get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); }
-		}
-
 		public Texture2D texture
 		{
 			get
@@ -275,11 +232,6 @@ namespace UnityEngine
 				texture.LoadImage(bytes);
 				return texture;
 			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D texture)
-		{
-			texture.LoadImage(bytes);
 		}
 	}
 
@@ -290,7 +242,6 @@ namespace UnityEngine
 		public Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
 	}
@@ -301,8 +252,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake;
 		public bool isPlaying;
 		public AudioClip lastPlayed;
 

@@ -83,30 +83,6 @@ namespace UnityEngine
 			Host.ActiveChanged(gameObject, before);
 		}
 
-		public void SetAsLastSibling()
-		{
-			List<Transform> siblings = parentTransform != null ? parentTransform.children : null;
-			if (siblings != null)
-			{
-				siblings.Remove(this);
-				siblings.Add(this);
-			}
-		}
-
-		public void SetAsFirstSibling()
-		{
-			if (parentTransform != null)
-			{
-				parentTransform.children.Remove(this);
-				parentTransform.children.Insert(0, this);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -130,12 +106,6 @@ namespace UnityEngine
 			set { eulerAngles = value.eulerAngles; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return new Quaternion(localEulerAngles); }
-			set { localEulerAngles = value.eulerAngles; }
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return position + Vector3.Scale(lossyScale, point);
@@ -146,11 +116,6 @@ namespace UnityEngine
 			Vector3 scale = lossyScale;
 			Vector3 d = point - position;
 			return new Vector3(d.x / scale.x, d.y / scale.y, scale.z == 0 ? 0 : d.z / scale.z);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += translation;
 		}
 	}
 

@@ -66,7 +66,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners += call; }
 		public void RemoveListener(UnityAction call) { listeners -= call; }
-		public void RemoveAllListeners() { listeners = null; }
 
 		public void Invoke()
 		{
@@ -82,7 +81,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction<T0> call) { listeners += call; }
 		public void RemoveListener(UnityAction<T0> call) { listeners -= call; }
-		public void RemoveAllListeners() { listeners = null; }
 
 		public void Invoke(T0 arg0)
 		{
@@ -198,11 +196,6 @@ namespace UnityEngine.EventSystems
 	public interface IPointerExitHandler : IEventSystemHandler
 	{
 		void OnPointerExit(PointerEventData eventData);
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
-	{
-		void OnPointerClick(PointerEventData eventData);
 	}
 
 	public interface IBeginDragHandler : IEventSystemHandler
