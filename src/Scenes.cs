@@ -14,6 +14,7 @@ public static class Scenes
 	private static GameObject boxPrefab, petPrefab, plusScorePrefab, slotPrefab;
 	private static GameObject[] effects;
 	private static GameObject[] boosterIcons;
+	private static Sprite[] boosterSprites;
 
 	private static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float width = 0, float height = 0)
 	{
@@ -85,15 +86,11 @@ public static class Scenes
 		return canvas;
 	}
 
-	private static GameObject Prefab(string name)
-	{
-		return Make(name, prefabs);
-	}
-
 	/// <summary>The objects kept across scenes, and the prefabs, built once at the start.</summary>
 	public static void Kept()
 	{
 		prefabs = Make("Prefabs").transform;
+		boosterSprites = Blanks("booster", 5);
 		prefabs.gameObject.SetActive(false);
 		Sound sound = Make<Sound>("Sound");
 		sound.gameObject.AddComponent<AudioSource>();
@@ -101,9 +98,6 @@ public static class Scenes
 		sound.otherClips = Array.ConvertAll(Enum.GetNames(typeof(Sound.Others)), n => new AudioClip { name = n });
 		Music music = Make<Music>("Music");
 		music.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "music" };
-		UnityEngine.Object.DontDestroyOnLoad(Make<FacebookController>("FacebookController"));
-		UnityEngine.Object.DontDestroyOnLoad(Make<AdmobController>("AdmobController"));
-		UnityEngine.Object.DontDestroyOnLoad(Make<GoogleAnalyticsV3>("GoogleAnalyticsV3"));
 		PromoteController promote = Make<PromoteController>("PromoteController");
 		promote.promotes = new[] { new Promote { type = PromoteType.PopupDialog, package = "com.example.promoted" } };
 		Purchaser purchaser = Make<Purchaser>("Purchaser");
@@ -116,7 +110,9 @@ public static class Scenes
 		Toast toast = Make<Toast>("Toast");
 		toast.text = Label("ToastText", toast.transform);
 		toast.text.gameObject.SetActive(false);
-		foreach (Component root in new Component[] { prefabs, sound, music, promote, purchaser, toast, Make<Fix_CPlayerPrefs>("Fix_CPlayerPrefs") })
+		Component[] kept = { prefabs, sound, music, Make<FacebookController>("FacebookController"), Make<AdmobController>("AdmobController"),
+			Make<GoogleAnalyticsV3>("GoogleAnalyticsV3"), promote, purchaser, toast, Make<Fix_CPlayerPrefs>("Fix_CPlayerPrefs") };
+		foreach (Component root in kept)
 		{
 			UnityEngine.Object.DontDestroyOnLoad(root.gameObject);
 		}
@@ -126,12 +122,13 @@ public static class Scenes
 
 	// ---- dialogs ----
 
-	private static T DialogPrefab<T>(string name) where T : Dialog
+	/// <summary>A dialog prefab with its title and message, and a Close button where it has one.</summary>
+	private static T DialogPrefab<T>(string name, bool closeButton = false) where T : Dialog
 	{
 		T dialog = Make<T>(name, prefabs);
 		dialog.title = Label("Title", dialog.transform);
 		dialog.message = Label("Message", dialog.transform);
-		if (typeof(T) == typeof(Dialog) || typeof(T) == typeof(ShopDialog) || typeof(T) == typeof(StartLevelDialog) || typeof(T) == typeof(BoosterDialog))
+		if (closeButton)
 		{
 			MakeButton("Close", dialog.transform, dialog, "Close");
 		}
@@ -150,16 +147,9 @@ public static class Scenes
 	{
 		GuideDialog dialog = DialogPrefab<GuideDialog>(name);
 		dialog.icon = MakeImage("Icon", dialog.transform);
-		dialog.sprites = MonoUtilBoosterSprites();
+		dialog.sprites = boosterSprites;
 		MakeButton("OK", dialog.transform, dialog, "OnOkClick");
 		return dialog;
-	}
-
-	private static Sprite[] boosterSprites;
-
-	private static Sprite[] MonoUtilBoosterSprites()
-	{
-		return boosterSprites ?? (boosterSprites = Blanks("booster", 5));
 	}
 
 	private static Photo[] Avatars(Transform parent)
@@ -177,7 +167,7 @@ public static class Scenes
 	{
 		YesNoDialog quit = YesNo<YesNoDialog>("QuitDialog");
 		quit.message.text = "Do you want to quit?";
-		Dialog promoteQuit = DialogPrefab<Dialog>("PromoteQuitDialog");
+		Dialog promoteQuit = DialogPrefab<Dialog>("PromoteQuitDialog", true);
 
 		SettingsDialog settings = (SettingsDialog)YesNo<SettingsDialog>("SettingsDialog");
 		settings.music = Make<Toggle>("MusicToggle", settings.transform);
@@ -185,7 +175,7 @@ public static class Scenes
 		settings.music.onValueChanged.AddPersistentListener(settings, "OnTongleChanged");
 		settings.sound.onValueChanged.AddPersistentListener(settings, "OnTongleChanged");
 
-		ShopDialog shop = DialogPrefab<ShopDialog>("ShopDialog");
+		ShopDialog shop = DialogPrefab<ShopDialog>("ShopDialog", true);
 		shop.notice = Label("Notice", shop.transform, "Any purchase removes ads");
 		shop.freeRuby = MakeButton("FreeRubies", shop.transform, shop, "OnFreeRubyClick").gameObject;
 		for (int i = 0; i < 3; i++)
@@ -193,9 +183,9 @@ public static class Scenes
 			MakeButton("Buy" + i, shop.transform, shop, "OnButtonClick", i);
 		}
 
-		Dialog invite = DialogPrefab<Dialog>("InviteFriendsDialog");
+		Dialog invite = DialogPrefab<Dialog>("InviteFriendsDialog", true);
 
-		StartLevelDialog start = DialogPrefab<StartLevelDialog>("StartLevelDialog");
+		StartLevelDialog start = DialogPrefab<StartLevelDialog>("StartLevelDialog", true);
 		start.startBtn = MakeButton("Start", start.transform, start, "StartLevel").gameObject;
 		start.star1 = MakeImage("Star1", start.transform);
 		start.star2 = MakeImage("Star2", start.transform);
@@ -221,7 +211,7 @@ public static class Scenes
 		end.pointStatus = GoalButton("PointStatus", end.transform);
 		end.avatars = Avatars(end.transform);
 
-		BoosterDialog booster = DialogPrefab<BoosterDialog>("BoosterDialog");
+		BoosterDialog booster = DialogPrefab<BoosterDialog>("BoosterDialog", true);
 		booster.price = Label("Price", booster.transform);
 		booster.balance = Label("Balance", booster.transform);
 		booster.boosterName = Label("BoosterName", booster.transform);
@@ -236,7 +226,7 @@ public static class Scenes
 
 		GuideDialog guide = Guide("GuideDialog");
 
-		FreeCoinDialog freeCoins = DialogPrefab<FreeCoinDialog>("FreeCoinDialog");
+		FreeCoinDialog freeCoins = DialogPrefab<FreeCoinDialog>("FreeCoinDialog", true);
 		freeCoins.contentTransform = (RectTransform)Make("Offers", freeCoins.transform).transform;
 		string[] offers = { "Like", "Invite", "Video", "Rate" };
 		for (int i = 0; i < offers.Length; i++)
@@ -247,12 +237,11 @@ public static class Scenes
 		freeCoins.watchVideoClock.gameObject.AddComponent<Text>();
 		freeCoins.adNotAvailable = Label("AdNotAvailable", freeCoins.contentTransform.GetChild(2), "Video not available").gameObject;
 		freeCoins.rewardedVideoNumberText = Label("VideoRubies", freeCoins.contentTransform.GetChild(2));
-		MakeButton("Close", freeCoins.transform, freeCoins, "Close");
 
 		YesNoDialog yesNo = YesNo<YesNoDialog>("YesNoDialog");
 		GuideDialog ok = Guide("OkDialog");
 		ok.allowEscape = false;
-		Dialog promotePopup = DialogPrefab<Dialog>("PromotePopupDialog");
+		Dialog promotePopup = DialogPrefab<Dialog>("PromotePopupDialog", true);
 
 		dialogPrefabs = new Dialog[] { quit, promoteQuit, settings, shop, invite, start, end, booster, guide, freeCoins, yesNo, ok, promotePopup };
 	}
@@ -405,7 +394,7 @@ public static class Scenes
 		util.colorBombs = Blanks("colorbomb", 5);
 		util.largeColorBombs = Blanks("large_colorbomb", 5);
 		util.gifts = Blanks("gift", 5);
-		util.boosters = MonoUtilBoosterSprites();
+		util.boosters = boosterSprites;
 		util.stones = Blanks("stone", 3);
 		util.woods = Blanks("wood", 3);
 		util.tileSlot = slotPrefab;
