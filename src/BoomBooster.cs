@@ -20,7 +20,11 @@ public class BoomBooster : Booster
 
     protected override bool HandleDragging(Vector3 pos)
     {
-		if(!base.HandleDragging(pos)) return false;
+		if(!base.HandleDragging(pos)) {
+		    // Off the board the hovered cell is forgotten, so coming back recomputes the tiles.
+		    lastPos = currentPos;
+		    return false;
+		}
 		//highlight
 		if (lastPos != currentPos)
 		{

@@ -1351,7 +1351,7 @@ public class TileRegion : MonoBehaviour
 			{
 				onUseAMove();
 			}
-			FireRocket2Direct(tile);
+			RemoveBoxes(CUtils.ToList(tile), true, false);
 		}
 	}
 
@@ -1459,6 +1459,8 @@ public class TileRegion : MonoBehaviour
 			{
 				ShowPlusScore(base.transform.position + new Vector3(UnityEngine.Random.Range(0.5f, 5f), UnityEngine.Random.Range(0.5f, 5f)), 100);
 				yield return new WaitForSeconds(0.5f);
+				MainController.instance.topInfo.currentScore += 100;
+				MainController.instance.topInfo.UpdateStars();
 				MainController.instance.topInfo.OnUseAMove();
 			}
 			break;

@@ -164,7 +164,7 @@ public class TopInfoBanner : MonoBehaviour {
 		UpdateInfo ();
 	}
 
-	void UpdateStars() {
+	public void UpdateStars() {
 		// Progress is measured against three times the target. With a target of 1000: 1000 points
 		// gives 0.33 (1 star), 2000 gives 0.67 (2 stars), and above 2700 gives 3 stars. The bar
 		// scale is capped at 1.

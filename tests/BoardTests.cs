@@ -25,7 +25,7 @@ public class BoardTests : Play
 		Assert.Equal(".", Cell(8, 0));
 	}
 
-	/// <summary>Job 5: a colour bomb clears its colour, a bomb 3x3 with the wood and a caged pet, a rocket its row; ice landing on a box stays.</summary>
+	/// <summary>Job 5: a colour bomb clears its colour, a bomb 3x3 with the wood and a caged pet, a tapped rocket its row, firing once; ice landing on a box stays.</summary>
 	[Fact]
 	public void SpecialTilesClearWhatTheyHit()
 	{
@@ -40,6 +40,7 @@ public class BoardTests : Play
 		Do("tap 8 0");
 		Assert.All(Enumerable.Range(2, 7), col => Assert.Equal(".", Cell(col, 0)));
 		Do("wait 3");
+		Assert.Contains("Score: 2360", screen);
 		Assert.Equal("bi1", Cell(4, 1) + Cell(4, 0));
 	}
 

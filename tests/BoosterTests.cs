@@ -39,6 +39,16 @@ public class BoosterTests : Play
 		Assert.Contains(Counts(2), StartLevel(25));
 	}
 
+	/// <summary>A second bomb dropped on the cell of the last one clears the 3x3 there again.</summary>
+	[Fact]
+	public void SecondBombOnSameCell()
+	{
+		StartLevel(15);
+		Do("click OK", "drag Bomb 4 0", "drag Bomb 4 0");
+		Assert.Contains("Score: 420", screen);
+		Assert.Contains("BombCount: 1", screen);
+	}
+
 	/// <summary>Job 11: each booster unlocks at its level, with its guide once and only at that exact level.</summary>
 	[Fact]
 	public void BoostersUnlockWithGuideOnce()

@@ -89,7 +89,7 @@ public class LevelEndTests : Play
 		Assert.Equal("lose", Object.FindObjectOfType<LevelDialog>().status.sprite.name);
 	}
 
-	/// <summary>Job 9: the win dialog shows stars, goals and score, saves progress; Retry replays, Next and Quit go to the map.</summary>
+	/// <summary>Job 9: the win dialog shows stars, goals and score (100 more for each move left), saves progress; Retry replays, Next and Quit go to the map.</summary>
 	[Fact]
 	public void ResultDialogSavesAndLeads()
 	{
@@ -97,11 +97,11 @@ public class LevelEndTests : Play
 		WinLevel1();
 		LevelDialog dialog = Object.FindObjectOfType<LevelDialog>();
 		Assert.True(dialog.star3.GetBool("show"));
-		Assert.Contains("Title: LEVEL 1\nScore: 2750\nPetStatusText: Rescue 2 pets\nPointStatusText: Get 1000 points", screen);
+		Assert.Contains("Title: LEVEL 1\nScore: 3250\nPetStatusText: Rescue 2 pets\nPointStatusText: Get 1000 points", screen);
 		Assert.Equal("goal_done", dialog.pointStatus.GetComponent<Image>().sprite.name);
 		Assert.Equal(2, LevelController.GetUnlockLevel());
 		Assert.Equal(3, LevelController.GetNumStar(1));
-		Assert.Equal(2750, FaceController.GetMyScore(1));
+		Assert.Equal(3250, FaceController.GetMyScore(1));
 		Assert.Contains("Level: Level 1\nMoves: 15", Do("click Retry"));
 		WinLevel1();
 		Assert.StartsWith("scene LEVEL", Do("click Next"));
