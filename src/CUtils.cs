@@ -65,11 +65,17 @@ public static class CUtils
 	}
 
 	/// <summary>
-	/// Seconds since the Unix epoch.
+	/// The wall clock when the game started, in seconds since the Unix epoch.
+	/// </summary>
+	private static readonly double startTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0 - Time.realtimeSinceStartup;
+
+	/// <summary>
+	/// Seconds since the Unix epoch: the wall clock at the start plus the play time since, so the
+	/// cooldowns move with the clocks that count them.
 	/// </summary>
 	public static double GetCurrentTime()
 	{
-		return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
+		return startTime + Time.realtimeSinceStartup;
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -9,7 +10,9 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: registers the three scenes, builds what is kept across them, loads Home, then plays
 /// typed commands (click NAME, tap COL ROW, drag NAME COL ROW, key escape, wait SECONDS), each
-/// followed by a second of play and the screen.
+/// followed by a second of play and the screen. While a dialog is open, its backdrop keeps the
+/// pointer from what lies under it: only the top dialog's buttons are reached. Application.Quit
+/// ends the program.
 /// </summary>
 public static class Program
 {
@@ -18,7 +21,7 @@ public static class Program
 		Launch();
 		Console.WriteLine(Screen());
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Host.quitRequested && (line = Console.ReadLine()) != null)
 		{
 			if (line.Trim().Length > 0)
 			{
@@ -83,22 +86,39 @@ public static class Program
 		return Bravivio.Utils.GetWorldPosition(new Vector2(int.Parse(col), int.Parse(row)));
 	}
 
-	/// <summary>Clicks the topmost active button of that name, or flips a toggle.</summary>
+	/// <summary>The open dialog on top, or null.</summary>
+	private static Dialog TopDialog()
+	{
+		return DialogController.instance == null ? null : DialogController.instance.Current;
+	}
+
+	/// <summary>The active, interactable buttons and toggles; only the top dialog's while one is open.</summary>
+	private static List<Selectable> Reachable()
+	{
+		Dialog top = TopDialog();
+		return Host.Objects.Where(go => go.activeInHierarchy && (top == null || Within(go.transform, top.transform)))
+			.Select(go => go.GetComponent<Selectable>()).Where(s => s != null && s.interactable).ToList();
+	}
+
+	private static bool Within(Transform t, Transform parent)
+	{
+		return t != null && (t == parent || Within(t.parent, parent));
+	}
+
+	/// <summary>Clicks the topmost reachable button of that name, or flips a toggle.</summary>
 	private static void Click(string name)
 	{
-		GameObject target = GameObject.Find(name);
-		Host.Send<Button>(target, button =>
-		{
-			if (button.interactable)
-			{
-				button.onClick.Invoke();
-			}
-		});
+		GameObject target = Reachable().LastOrDefault(s => s.name == name)?.gameObject;
+		Host.Send<Button>(target, button => button.onClick.Invoke());
 		Host.Send<Toggle>(target, toggle => toggle.isOn = !toggle.isOn);
 	}
 
 	private static void Tap(Vector3 point)
 	{
+		if (TopDialog() != null)
+		{
+			return;
+		}
 		GameObject target = Host.PointerTarget<IPointerUpHandler>(point);
 		PointerEventData data = new PointerEventData(point);
 		Host.SetPointer(point, true);
@@ -112,6 +132,10 @@ public static class Program
 	/// <summary>Drags an object from where it is to the point over ten frames.</summary>
 	private static void Drag(GameObject target, Vector3 point)
 	{
+		if (TopDialog() != null)
+		{
+			return;
+		}
 		Vector3 from = target.transform.position;
 		Host.SetPointer(from, true);
 		Host.Send<IBeginDragHandler>(target, h => h.OnBeginDrag(new PointerEventData(from)));
@@ -126,7 +150,7 @@ public static class Program
 		Host.SetPointer(point, false);
 	}
 
-	/// <summary>The visible board rows, top first, every active Text by name, the open dialogs.</summary>
+	/// <summary>The visible board rows, top first, every active Text by name, the reachable buttons, the open dialogs.</summary>
 	public static string Screen()
 	{
 		StringBuilder screen = new StringBuilder("scene " + (Scene)Host.activeScene + "\n");
@@ -152,6 +176,7 @@ public static class Program
 				screen.Append(go.name).Append(": ").Append(text.text).Append('\n');
 			}
 		}
+		screen.Append("buttons: ").Append(string.Join(", ", Reachable().Select(s => s.name))).Append('\n');
 		string dialogs = string.Join(", ", Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Dialog>() != null).Select(o => o.name));
 		return screen.Append("dialogs: ").Append(dialogs.Length > 0 ? dialogs : "none").ToString();
 	}

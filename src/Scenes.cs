@@ -167,6 +167,7 @@ public static class Scenes
 	{
 		YesNoDialog quit = YesNo<YesNoDialog>("QuitDialog");
 		quit.message.text = "Do you want to quit?";
+		quit.transform.Find("Yes").GetComponent<Button>().onClick.AddPersistentListener(quit, "QuitApplication");
 		Dialog promoteQuit = DialogPrefab<Dialog>("PromoteQuitDialog", true);
 
 		SettingsDialog settings = (SettingsDialog)YesNo<SettingsDialog>("SettingsDialog");
@@ -297,7 +298,7 @@ public static class Scenes
 
 	// ---- scenes ----
 
-	/// <summary>0 Home: Play, Facebook, Settings, Quit, the daily wheel and the promotion.</summary>
+	/// <summary>0 Home: Play, Facebook, Settings, Quit, the daily wheel, the player's picture and the promotion.</summary>
 	public static void Home()
 	{
 		Transform canvas = MakeCanvas();
@@ -311,12 +312,15 @@ public static class Scenes
 		MakeButton("Quit", canvas, quit, "ShowConfirmDialog");
 
 		WheelPanel wheel = Make<WheelPanel>("Wheel", canvas);
-		wheel.gameObject.AddComponent<Animator>();
+		Animator wheelAnimator = wheel.gameObject.AddComponent<Animator>();
 		wheel.wheelPanel = Make("WheelPanel", wheel.transform);
+		wheel.wheelPanel.SetActive(false);
+		wheelAnimator.clips["show"] = () => wheel.wheelPanel.SetActive(true);
+		wheelAnimator.clips["hide"] = () => wheel.wheelPanel.SetActive(false);
 		wheel.overlay = Make("Overlay", wheel.transform);
 		wheel.circle = Make("Circle", wheel.transform);
 		wheel.bonusSprites = Blanks("bonus", 10);
-		MakeButton("Spin", wheel.transform, wheel, "RotateWheel");
+		MakeButton("Spin", wheel.wheelPanel.transform, wheel, "RotateWheel");
 		DailyBonus bonus = Make<DailyBonus>("DailyBonus", canvas);
 		bonus.wheel = wheel;
 		bonus.bonusBtn = MakeButton("Bonus", bonus.transform, bonus, "OnClick").gameObject;
@@ -325,6 +329,11 @@ public static class Scenes
 		bonus.clockText.gameObject.AddComponent<Text>();
 		bonus.clockText.action = "bonus";
 		bonus.clockText.duration = 24 * 60 * 60;
+
+		PhotoFacebook myPhoto = Make<PhotoFacebook>("MyPhoto", canvas);
+		myPhoto.gameObject.AddComponent<Image>();
+		myPhoto.facebookID = "me";
+		myPhoto.Load();
 
 		PeriodAction period = Make<PeriodAction>("PromotePeriod", canvas);
 		period.actionName = "promote_popup";

@@ -13,6 +13,14 @@ public class YesNoDialog : Dialog
 		Close();
 	}
 
+	/// <summary>
+	/// Wired to Yes on the quit dialog: ends the app.
+	/// </summary>
+	public void QuitApplication()
+	{
+		UnityEngine.Application.Quit();
+	}
+
 	public void OnNoClick()
 	{
 		Sound.instance.PlayButton(Sound.Button.Default);

@@ -3,11 +3,12 @@ using Xunit;
 
 public class DialogTests : Play
 {
-	[Fact] // Pause opens from its button or Escape with no dialog up; Escape over the open pause closes it instead.
+	[Fact] // Pause opens from its button or Escape with no dialog up, and the board under it takes no tap; Escape over the open pause closes it instead.
 	public void Pause()
 	{
 		StartLevel(1);
-		Assert.Contains("dialogs: SettingsDialog(Clone)", Do("click Pause"));
+		Assert.Contains("Moves: 15", Do("click Pause", "tap 1 0"));
+		Assert.Contains("dialogs: SettingsDialog(Clone)", screen);
 		Assert.Contains("dialogs: none", Do("key escape"));
 		Assert.Contains("dialogs: SettingsDialog(Clone)", Do("key escape"));
 	}
@@ -49,7 +50,8 @@ public class DialogTests : Play
 		Assert.Contains("dialogs: ShopDialog(Clone)", Do("click Close", "wait 1"));
 		DialogController.instance.ShowDialog(DialogType.PromotePopup, DialogShow.DONT_SHOW_IF_OTHERS_SHOWING);
 		Assert.Contains("dialogs: ShopDialog(Clone)", Do("wait 1"));
-		Assert.Contains("dialogs: StartLevelDialog(Clone)", Do("click Level1"));
+		DialogController.instance.ShowDialog(DialogType.YesNo, DialogShow.REPLACE_CURRENT);
+		Assert.Contains("dialogs: YesNoDialog(Clone)", Do("wait 1"));
 		Assert.Contains("dialogs: none", Do("key escape"));
 		DialogController.instance.ShowDialog(DialogType.EndLevel);
 		string screen = Do("key escape", "wait 1");

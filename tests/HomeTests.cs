@@ -37,11 +37,14 @@ public class HomeTests : Play
 		Assert.Equal(new[] { "show", "hide" }, GameObject.Find("Wheel").GetComponent<Animator>().triggers);
 	}
 
-	[Fact] // Quit asks to quit; with a QuitDialog promotion it shows the promoted quit dialog.
+	[Fact] // Quit asks to quit: No plays on, Yes quits; with a QuitDialog promotion it shows the promoted quit dialog.
 	public void QuitDialogs()
 	{
-		Assert.Contains("Message: Do you want to quit?\nBonusClock: 00:00:00\ndialogs: QuitDialog(Clone)", Do("click Quit"));
+		Assert.Contains("Message: Do you want to quit?\nBonusClock: 00:00:00\nbuttons: Yes, No\ndialogs: QuitDialog(Clone)", Do("click Quit"));
 		Do("click No");
+		Assert.False(Host.quitRequested);
+		Do("click Quit", "click Yes");
+		Assert.True(Host.quitRequested);
 		PromoteController.instance.promotes = new[] { new Promote { type = PromoteType.QuitDialog, package = "q" } };
 		Assert.Contains("dialogs: PromoteQuitDialog(Clone)", Do("click Quit"));
 	}
@@ -49,6 +52,8 @@ public class HomeTests : Play
 	[Fact] // The popup promotion shows once a period; the map's Promote opens the promoted game's store page.
 	public void Promotions()
 	{
+		PlayerPrefs.DeleteAll();
+		Program.Launch();
 		Assert.Contains("dialogs: PromotePopupDialog(Clone)", Program.Screen());
 		Program.Launch();
 		Assert.Contains("dialogs: none", Program.Screen());
@@ -58,7 +63,7 @@ public class HomeTests : Play
 		var log = new StringWriter();
 		var old = Console.Out;
 		Console.SetOut(log);
-		Do("click Play", "click Promote");
+		Do("click Close", "click Play", "click Promote");
 		Console.SetOut(old);
 		Assert.Contains("[open] https://play.google.com/store/apps/details?id=com.bravivio.bomber", log.ToString());
 	}
@@ -87,7 +92,7 @@ public class HomeTests : Play
 	public void Movement()
 	{
 		Transform mover = GameObject.Find("Mover").transform;
-		Do("wait 3");
+		Do("wait 2");
 		Assert.True(Vector3.Distance(mover.position, new Vector3(3, 2)) < 0.1f);
 		Do("wait 5");
 		Assert.True(Vector3.Distance(mover.position, new Vector3(0, 1)) < 0.01f);

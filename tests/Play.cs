@@ -19,6 +19,8 @@ public abstract class Play : IDisposable
 		UnityEngine.Random.InitState(7);
 		Host.errors.Clear();
 		Program.Launch();
+		// The first launch shows the promotion popup, which covers Home until it is closed.
+		Do("click Close");
 	}
 
 	/// <summary>Plays the commands and returns the screen after the last.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 public class ServiceTests : Play
 {
-	[Fact] // Unpaid purchase credits nothing, a paid one credits and hides the notice; a video pays after OK and restarts its cooldown; invite signed out toasts.
+	[Fact] // Unpaid purchase credits nothing, a paid one credits and hides the notice; a video pays after OK and plays again once its cooldown has been played through; invite signed out toasts.
 	public void Services()
 	{
 		Do("click Play", "click Shop", "click Buy2");
@@ -23,9 +23,10 @@ public class ServiceTests : Play
 		string again = Do("click Video");
 		Assert.Contains("VideoClock: 00:09:5", again);
 		Assert.Contains("dialogs: FreeCoinDialog(Clone)\n", again + "\n");
+		Assert.Contains("dialogs: FreeCoinDialog(Clone), OkDialog(Clone)", Do("wait 600", "click Video"));
 	}
 
-	[Fact] // A local picture file loads into a photo (the player's own one is kept); a remote address leaves the photo as it was.
+	[Fact] // The player's own picture on Home loads from its saved file and is kept; a friend's local picture loads, a remote address leaves the photo as it was.
 	public void ProfilePictures()
 	{
 		string file = Path.GetTempFileName();
@@ -35,16 +36,12 @@ public class ServiceTests : Play
 		FaceController.SetFriendScores(0, "20");
 		FaceController.SetFriendScores(1, "10");
 		FaceController.myAvatarUrl = file;
+		Program.Launch();
+		Assert.NotNull(CGameState.userAvatar);
+		Assert.Same(CGameState.userAvatar, GameObject.Find("MyPhoto").GetComponent<Image>().sprite);
 		Do("click Play", "click Level1");
 		Assert.Equal(100, GameObject.Find("Avatar0").GetComponent<Image>().sprite.texture.width);
 		Assert.Null(GameObject.Find("Avatar1").GetComponent<Image>().sprite);
-		PhotoFacebook me = new GameObject("Me").AddComponent<PhotoFacebook>();
-		me.gameObject.AddComponent<Image>();
-		me.facebookID = "me";
-		me.Load();
-		Do("wait 0");
-		Assert.Same(CGameState.userAvatar, me.GetComponent<Image>().sprite);
-		Assert.NotNull(CGameState.userAvatar);
 		File.Delete(file);
 	}
 }

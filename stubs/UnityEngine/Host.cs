@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		public static int frameCount;
 		public static int activeScene = -1;
+		public static bool quitRequested;
 
 		static int holdAwake;
 		static bool inFrame;
@@ -129,6 +130,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingScene = null;
 			activeScene = -1;
+			quitRequested = false;
 			frameCount = 0;
 			Time.now = 0;
 			Input.pressed.Clear();
@@ -141,6 +143,7 @@ namespace UnityEngine
 			inFrame = true;
 			frameCount++;
 			Time.now += FrameTime;
+			Time.sinceStartup += FrameTime;
 			List<MonoBehaviour> toStart;
 			while ((toStart = Behaviours().FindAll(b => b.awoken && !b.started && b.isActiveAndEnabled)).Count > 0)
 			{

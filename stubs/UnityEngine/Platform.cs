@@ -10,10 +10,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double now;
+		internal static double now, sinceStartup;
 
 		public static float time { get { return (float)now; } }
 		public static double timeAsDouble { get { return now; } }
+		/// <summary>The play time since the program started; a relaunch in the same program goes on from it.</summary>
+		public static float realtimeSinceStartup { get { return (float)sinceStartup; } }
 		public static float deltaTime { get { return Host.FrameTime; } }
 		public static int frameCount { get { return Host.frameCount; } }
 	}
@@ -149,6 +151,12 @@ namespace UnityEngine
 		{
 			Console.WriteLine("[open] " + url);
 		}
+
+		/// <summary>Asks the host to end the program; the start then stops reading commands.</summary>
+		public static void Quit()
+		{
+			Host.quitRequested = true;
+		}
 	}
 
 	public static class Debug
@@ -235,13 +243,22 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Remembers the triggers and bools it is given; plays nothing.</summary>
+	/// <summary>Remembers the triggers and bools it is given; for a trigger it plays only what the start gave it as that clip.</summary>
 	public class Animator : Behaviour
 	{
 		public List<string> triggers = new List<string>();
 		public Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public Dictionary<string, Action> clips = new Dictionary<string, Action>();
 
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public void SetTrigger(string name)
+		{
+			triggers.Add(name);
+			if (clips.TryGetValue(name, out Action clip))
+			{
+				clip();
+			}
+		}
+
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
 	}
