@@ -100,7 +100,12 @@ public class BoosterTests : Play
 		Assert.Contains("Score: 660", screen);
 		Assert.Equal(0.33f, rocket.progress.transform.localScale.y, 2);
 		Assert.False(rocket.isActive);
-		Do("tap 4 2", "wait 2", "tap 8 0", "wait 2", "tap 1 0", "wait 2");
+		// Level 3's boxes score less than 2000 before its pets are home, so the rest of the charge is given.
+		rocket.PlusScore(2000 - 660 - 1);
+		Do("wait 1");
+		Assert.False(rocket.isActive);
+		rocket.PlusScore(1);
+		Do("wait 1");
 		Assert.True(rocket.isActive);
 		Assert.True(rocket.GetComponent<Animator>().GetBool("action"));
 		Vector3 home = rocket.transform.position;
@@ -111,7 +116,7 @@ public class BoosterTests : Play
 		Assert.True(rocket.isActive);
 		Do("drag Rocket 1 0");
 		Assert.Equal("...", Cell(1, 2) + Cell(1, 3) + Cell(1, 4));
-		Assert.Contains("Moves: 21", screen);
+		Assert.Contains("Moves: 24", screen);
 		Assert.False(rocket.isActive);
 		Program.Launch();
 		StartLevel(2);
