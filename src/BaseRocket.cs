@@ -17,6 +17,9 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     protected Vector3 beginPosition;
     protected Vector3 beginTouchPosition;
     public bool beingUsed;
+    // True from an accepted drag start to its end, so a drag refused while the rocket is in use
+    // moves and fires nothing.
+    protected bool isDragging;
     [HideInInspector]
     public int currentIndex = -1; //the index of current hovering column
 
@@ -24,10 +27,11 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
    public void OnBeginDrag(PointerEventData data)
    {
-       // Drags are ignored unless the rocket is active and the board accepts input. beingUsed
+       // Drags are ignored unless the rocket is active and the board accepts input. isDragging
        // gates the other drag handlers.
        if (!isActive || !TileRegion.instance.IsAbleToInteract()) return;
        beingUsed = true;
+       isDragging = true;
        currentIndex = -1;
        beginPosition = transform.position;
        beginTouchPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -35,7 +39,7 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void OnDrag(PointerEventData data)
     {
-        if (!beingUsed) return;
+        if (!isDragging) return;
         Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // Moving by the offset from the first touch keeps the grab point under the finger instead
         // of snapping the rocket to it.
@@ -72,7 +76,8 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void OnEndDrag(PointerEventData data)
     {
-        if (!beingUsed) return;
+        if (!isDragging) return;
+        isDragging = false;
         if (currentIndex != -1)
         {
             StartCoroutine(Fire());

@@ -56,6 +56,9 @@ public class Booster : CMonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     int boosterNumber;
     [HideInInspector]
     public bool beingUsed;
+    // Set when a drag start is accepted; a drag refused while the booster is still in use moves
+    // and drops nothing.
+    protected bool isDragging;
 
     #region MonoBehaviour
 
@@ -71,8 +74,10 @@ public class Booster : CMonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         // The count drops as soon as a drag starts. CompleteMoving gives it back if the drop is
         // invalid.
+        isDragging = false;
         if (BoosterNumber == 0 || !TileRegion.instance.IsAbleToInteract() || !button.interactable) return;
         beingUsed = true;
+        isDragging = true;
 
         BoosterNumber--;
         currentBooster = Instantiate(boosterPrefab, transform.position, transform.rotation) as GameObject;
@@ -83,7 +88,7 @@ public class Booster : CMonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public virtual void OnDrag(PointerEventData data)
     {
 
-        if (!beingUsed) return;
+        if (!isDragging) return;
         Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // z is zeroed so the icon stays on the 2D plane, not at the camera's depth.
         pos.z = 0;
@@ -94,7 +99,7 @@ public class Booster : CMonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
     public virtual void OnEndDrag(PointerEventData data)
     {
-        if (!beingUsed) return;
+        if (!isDragging) return;
 
         // beingUsed is not cleared here. CompleteMoving or the explosion coroutine clears it
         // later.

@@ -12,7 +12,7 @@ public class RocketBooster : Booster  {
 	}
 	public override void OnBeginDrag (PointerEventData data) {
 		base.OnBeginDrag(data);
-		if(beingUsed == false) {
+		if(isDragging == false) {
 			return;
 		}
 		// beingUsed is cleared while the flying rocket is wired up, then set again, so the

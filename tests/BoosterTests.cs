@@ -23,6 +23,10 @@ public class BoosterTests : Play
 		Do("drag Hammer 2 0");
 		Assert.Equal("s", Cell(2, 0));
 		Assert.Contains("HammerCount: 3", screen);
+		// A drag begun while the hammer still flies back from far off the board is refused.
+		Do("drag Hammer 4 22", "drag Hammer 3 4");
+		Assert.NotEqual(".", Cell(3, 4));
+		Assert.Contains("HammerCount: 3", Do("wait 2"));
 		Do("drag Hammer 3 4");
 		Assert.Equal(".", Cell(3, 4));
 		Do("drag RocketBooster 5 3", "wait 1");
@@ -90,6 +94,17 @@ public class BoosterTests : Play
 		Assert.Contains("dialogs: BoosterDialog(Clone)", Do("click Close"));
 	}
 
+	/// <summary>Drags the rocket onto a column with no play between its events.</summary>
+	private static void DragAtOnce(Rocket rocket, int col)
+	{
+		Host.SetPointer(rocket.transform.position, true);
+		rocket.OnBeginDrag(null);
+		Host.SetPointer(Bravivio.Utils.GetWorldPosition(new Vector2(col, 0)), true);
+		rocket.OnDrag(null);
+		rocket.OnEndDrag(null);
+		Host.SetPointer(Vector3.zero, false);
+	}
+
 	/// <summary>Job 13: from level 3 the score charges the rocket; at 2000 it activates; dropped on a column it clears it, elsewhere it returns.</summary>
 	[Fact]
 	public void RocketMeterChargesAndFires()
@@ -114,8 +129,12 @@ public class BoosterTests : Play
 		Assert.Equal(home, rocket.transform.position);
 		Assert.Equal(board, screen);
 		Assert.True(rocket.isActive);
-		Do("drag Rocket 1 0");
+		// A second drag begun while the rocket still fires is refused: it neither moves nor fires it again.
+		DragAtOnce(rocket, 1);
+		DragAtOnce(rocket, 7);
+		Do("wait 1");
 		Assert.Equal("...", Cell(1, 2) + Cell(1, 3) + Cell(1, 4));
+		Assert.Contains("Score: 2100", screen);
 		Assert.Contains("Moves: 24", screen);
 		Assert.False(rocket.isActive);
 		Program.Launch();
