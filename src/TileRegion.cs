@@ -24,7 +24,7 @@ public class TileRegion : MonoBehaviour
 	public Dictionary<Vector2, Tile> listBoxes = new Dictionary<Vector2, Tile>();
 
 	[HideInInspector]
-	public Tile[] aboveTiles = new Tile[9];
+	public Tile[] aboveTiles = new Tile[NUM_COL];
 
 	public Status status;
 
@@ -106,41 +106,40 @@ public class TileRegion : MonoBehaviour
 		plusRandom = UnityEngine.Random.Range(0, 10);
 		// Rows in "box_pos" are separated by '.' and cells within a row by whitespace. A cell of
 		// "-" leaves that slot empty.
-		string[] array = GameState.LoadedLevelNode["box_pos"].Value.Trim().Split('.');
-		numRows = array.Length;
-		for (int i = 0; i < 9; i++)
+		string[] rows = GameState.LoadedLevelNode["box_pos"].Value.Trim().Split('.');
+		numRows = rows.Length;
+		for (int i = 0; i < NUM_COL; i++)
 		{
 			for (int j = 0; j < numRows; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(MonoUtil.instance.tileSlot);
-				gameObject.name = "Tile (" + i + "," + j + ")";
-				gameObject.transform.SetParent(base.transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.GetComponent<RectTransform>().sizeDelta = base.GetComponent<RectTransform>().sizeDelta;
+				GameObject slot = Instantiate(MonoUtil.instance.tileSlot);
+				slot.name = "Tile (" + i + "," + j + ")";
+				slot.transform.SetParent(transform);
+				slot.transform.localScale = Vector3.one;
+				slot.GetComponent<RectTransform>().sizeDelta = GetComponent<RectTransform>().sizeDelta;
 			}
 		}
-		for (int k = 0; k < array.Length; k++)
+		for (int k = 0; k < rows.Length; k++)
 		{
 			// Level text lists rows top first; reversing here makes k = 0 the bottom row, so
 			// position.y grows upward.
-			int num = array.Length - 1 - k;
-			string text = array[num].Trim();
-			string[] array2 = System.Text.RegularExpressions.Regex.Split(text, "\\s+");
-			for (int l = 0; l < array2.Length; l++)
+			string row = rows[rows.Length - 1 - k].Trim();
+			string[] cells = System.Text.RegularExpressions.Regex.Split(row, "\\s+");
+			for (int l = 0; l < cells.Length; l++)
 			{
-				Tile item = SpawnItem(array2[l], k, l);
-				if (!(item == null))
+				Tile item = SpawnItem(cells[l], k, l);
+				if (item != null)
 				{
 					Vector2 position = item.position;
 					// Each row of slots is a child block of numRows entries per column, so child
 					// index = x * numRows + y. With 12 rows, the tile at (2,5) goes under child
 					// 29.
-					int index = (int)(position.x * (float)numRows + position.y);
-					item.transform.SetParent(base.transform.GetChild(index));
+					int index = (int)(position.x * numRows + position.y);
+					item.transform.SetParent(transform.GetChild(index));
 				}
 			}
 		}
-		SetRowBelowActive(array.Length > 9);
+		SetRowBelowActive(rows.Length > NUM_ROW);
 	}
 
 	private Tile SpawnItem(string itemType, int row, int col)
@@ -150,7 +149,7 @@ public class TileRegion : MonoBehaviour
 		{
 			case 'p':
 			{
-				Pet pet = UnityEngine.Object.Instantiate(petPrefabs[UnityEngine.Random.Range(0, petPrefabs.Length)]);
+				Pet pet = Instantiate(petPrefabs[UnityEngine.Random.Range(0, petPrefabs.Length)]);
 				listPets.Add(pet);
 				tile = pet;
 				break;
@@ -159,34 +158,34 @@ public class TileRegion : MonoBehaviour
 				return null;
 			default:
 			{
-				Box component = pooler.GetPooledObject().GetComponent<Box>();
+				Box box = pooler.GetPooledObject().GetComponent<Box>();
 				if (Utils.IsNormalLocked(itemType))
 				{
-					component.boxType = Box.BoxType.NormalLocked;
-					lockedBoxes.Add(component);
+					box.boxType = Box.BoxType.NormalLocked;
+					lockedBoxes.Add(box);
 				}
 				else if (Utils.IsNormalMasked(itemType))
 				{
 					if (itemType.Length == 2)
 					{
-						component.boxType = Box.BoxType.NormalMasked;
+						box.boxType = Box.BoxType.NormalMasked;
 					}
 					else
 					{
-						component.boxType = Box.BoxType.NormalMasked2;
+						box.boxType = Box.BoxType.NormalMasked2;
 					}
 				}
 				else if (itemType == "cg")
 				{
-					component.boxType = Box.BoxType.Cage;
+					box.boxType = Box.BoxType.Cage;
 				}
 				else if (itemType == "cp")
 				{
-					component.boxType = Box.BoxType.CageWithPet;
+					box.boxType = Box.BoxType.CageWithPet;
 				}
 				else if (itemType[0] == 's')
 				{
-					component.boxType = Box.BoxType.Stone;
+					box.boxType = Box.BoxType.Stone;
 					if (!stoneRows.Contains(row))
 					{
 						stoneRows.Add(row);
@@ -194,32 +193,32 @@ public class TileRegion : MonoBehaviour
 				}
 				else if (itemType[0] == 'c')
 				{
-					component.boxType = Box.BoxType.ColorBomb;
+					box.boxType = Box.BoxType.ColorBomb;
 				}
 				else if (itemType[0] == 'g')
 				{
-					component.boxType = Box.BoxType.Gift;
+					box.boxType = Box.BoxType.Gift;
 				}
 				else if (itemType[0] == 'r')
 				{
-					component.boxType = Box.BoxType.Rocket2;
+					box.boxType = Box.BoxType.Rocket2;
 				}
 				else if (itemType[0] == 'b')
 				{
-					component.boxType = Box.BoxType.Bomb;
+					box.boxType = Box.BoxType.Bomb;
 				}
 				else if (itemType[0] == 'k')
 				{
-					component.boxType = Box.BoxType.Key;
+					box.boxType = Box.BoxType.Key;
 				}
 			    else if (itemType[0] == 'w')
 			    {
-			        component.boxType = Box.BoxType.Wood;
+			        box.boxType = Box.BoxType.Wood;
 			    }
 			        
 				// Only the first digit 0..4 found in the type is remapped, and every copy of that
 				// digit is replaced. With plusRandom 3, "n2" becomes "n0" because (2+3)%5 = 0.
-				char[] array = new char[5]
+				char[] digits = new char[5]
 				{
 					'0',
 					'1',
@@ -227,29 +226,28 @@ public class TileRegion : MonoBehaviour
 					'3',
 					'4'
 				};
-				foreach (char c in array)
+				foreach (char c in digits)
 				{
-					int num = itemType.IndexOf(c);
-					if (num != -1)
+					if (itemType.IndexOf(c) != -1)
 					{
-						int num2 = (int)char.GetNumericValue(c);
-						int num3 = (num2 + plusRandom) % 5;
-						itemType = itemType.Replace(num2.ToString(), num3.ToString());
+						int digit = (int)char.GetNumericValue(c);
+						int shifted = (digit + plusRandom) % 5;
+						itemType = itemType.Replace(digit.ToString(), shifted.ToString());
 						break;
 					}
 				}
-				tile = component;
+				tile = box;
 				break;
 			}
 		}
 		if (tile != null)
 		{
-			tile.transform.SetParent(base.transform);
+			tile.transform.SetParent(transform);
 			tile.transform.localScale = Vector3.one;
 			tile.position = new Vector2(col, row);
 			// aboveTiles[col] holds the highest tile in each column. Column scans start from it,
 			// so it must be updated whenever a tile becomes or stops being the top one.
-			if (aboveTiles[col] == null || (float)row > aboveTiles[col].position.y)
+			if (aboveTiles[col] == null || row > aboveTiles[col].position.y)
 			{
 				aboveTiles[col] = tile;
 			}
@@ -260,19 +258,19 @@ public class TileRegion : MonoBehaviour
 			tile.onPointerUp = OnPointerUp;
 			tile.onPointerEnter = OnPointerEnter;
 			tile.onPointerExit = OnPointerExit;
-			tile.onTileUpdated = (Action<Tile>)Delegate.Combine(tile.onTileUpdated, new Action<Tile>(OnTileUpdated));
+			tile.onTileUpdated += OnTileUpdated;
 			// A caged pet is spawned as a child of the cage and taken out of listBoxes. The cage
 			// keeps its grid slot, and the pet only becomes a board tile again through its own pet
 			// logic.
 			if (Utils.IsCageWithPet(tile))
 			{
-				Pet pet2 = (Pet)SpawnItem("p", row, col);
-				RemoveBoxFromList(pet2);
-				Transform transform = tile.transform.Find("Cage");
-				pet2.petHolder = transform.Find("PetHolder");
-				pet2.position = tile.position;
-				pet2.status = Pet.Status.IsInCage;
-				pet2.transform.SetParent(pet2.petHolder);
+				Pet pet = (Pet)SpawnItem("p", row, col);
+				RemoveBoxFromList(pet);
+				Transform cage = tile.transform.Find("Cage");
+				pet.petHolder = cage.Find("PetHolder");
+				pet.position = tile.position;
+				pet.status = Pet.Status.IsInCage;
+				pet.transform.SetParent(pet.petHolder);
 			}
 			// SpawnItem recurses for caged pets before this point. For that call, the pet is added
 			// and then removed again by the caller.
@@ -296,30 +294,29 @@ public class TileRegion : MonoBehaviour
 			OnMovingRegionComplete();
 			return;
 		}
-		// num is the number of rows occupied, counting up to the highest non-stone tile in any
-		// column.
-		int num = (int)list.Max((Tile x) => x.position.y) + 1;
+		// filledRows is the number of rows occupied, counting up to the highest non-stone tile in
+		// any column.
+		int filledRows = (int)list.Max((Tile x) => x.position.y) + 1;
 		// This is how far the view should scroll so the top filled row lands on the top visible
 		// row. If tiles top out at row 14 with 0 rows below, it is 15 - 9 - 0 = 6 rows down.
-		int num2 = num - 9 - NumRowBelow;
+		int shift = filledRows - NUM_ROW - NumRowBelow;
 		// The view never scrolls below row 0, so an upward shift is capped at the rows already
 		// scrolled past.
-		if (num2 < -NumRowBelow)
+		if (shift < -NumRowBelow)
 		{
-			num2 = -NumRowBelow;
+			shift = -NumRowBelow;
 		}
-		if (num2 == 0)
+		if (shift == 0)
 		{
 			OnMovingRegionComplete();
 			return;
 		}
-		NumRowBelow += num2;
-		int num3 = Mathf.Abs(num2);
+		NumRowBelow += shift;
 
-		Direct direct = ((num2 > 0) ? Direct.Down : Direct.Up);
+		Direct direct = ((shift > 0) ? Direct.Down : Direct.Up);
 		// Only the visuals move here. Grid positions stay as they are, because IsInBoard and
 		// GetBoxPosition already shift by NumRowBelow.
-		DoMoveBoxes(listBoxes.Values.ToList(), direct, num3, 0f, 2f);
+		DoMoveBoxes(listBoxes.Values.ToList(), direct, Mathf.Abs(shift), 0f, 2f);
 
 		StartCoroutine(CheckMoveBoxesComplete(OnMovingRegionComplete));
 	}
@@ -338,12 +335,12 @@ public class TileRegion : MonoBehaviour
 		bool result = false;
 		// The loop walks backwards so that finished tiles can be removed from the shared list
 		// while iterating.
-		for (int num = boxes.Count - 1; num >= 0; num--)
+		for (int i = boxes.Count - 1; i >= 0; i--)
 		{
-			Tile tile = boxes[num];
+			Tile tile = boxes[i];
 			if (!tile.isMoving)
 			{
-				boxes.RemoveAt(num);
+				boxes.RemoveAt(i);
 				continue;
 			}
 			result = true;
@@ -429,25 +426,25 @@ public class TileRegion : MonoBehaviour
 	private List<Tile> GetSideBoxes(Vector2 center)
 	{
 		List<Tile> list = new List<Tile>();
-		Tile box = GetBox(center - Vector2.right);
-		Tile box2 = GetBox(center + Vector2.right);
-		Tile box3 = GetBox(center + Vector2.up);
-		Tile box4 = GetBox(center - Vector2.up);
-		if (box != null)
+		Tile left = GetBox(center - Vector2.right);
+		Tile right = GetBox(center + Vector2.right);
+		Tile above = GetBox(center + Vector2.up);
+		Tile below = GetBox(center - Vector2.up);
+		if (left != null)
 		{
-			list.Add(box);
+			list.Add(left);
 		}
-		if (box2 != null)
+		if (right != null)
 		{
-			list.Add(box2);
+			list.Add(right);
 		}
-		if (box3 != null)
+		if (above != null)
 		{
-			list.Add(box3);
+			list.Add(above);
 		}
-		if (box4 != null)
+		if (below != null)
 		{
-			list.Add(box4);
+			list.Add(below);
 		}
 		return list;
 	}
@@ -465,38 +462,38 @@ public class TileRegion : MonoBehaviour
 	private List<Vector2> GetPositions(Vector2 position, Direct direct, bool isInBoard, Predicate<Tile> skip, Predicate<Tile> forBreak, int? step = null)
 	{
 		List<Vector2> list = new List<Vector2>();
-		int num = (int)position.x;
-		int num2 = (int)position.y;
+		int col = (int)position.x;
+		int row = (int)position.y;
 		// For vertical scans, the top of a column is taken from aboveTiles, so an empty column
 		// yields no positions.
-		Tile tile = aboveTiles[num];
-		if (tile == null && IsVertical(direct))
+		Tile topTile = aboveTiles[col];
+		if (topTile == null && IsVertical(direct))
 		{
 			return list;
 		}
 		// The scan starts one cell past the given position. The position itself is never included,
 		// which is why GetPositionsInRow inserts it.
-		float num3 = ((direct == Direct.Left) ? (position.x - 1f) : ((direct == Direct.Right) ? (position.x + 1f) : ((direct != Direct.Up) ? (position.y - 1f) : (position.y + 1f))));
-		float num4 = ((direct == Direct.Left) ? 0f : ((direct == Direct.Right) ? 8f : ((direct == Direct.Up) ? tile.position.y : 0f)));
-		num3 = ((!IsHorizontal(direct)) ? Mathf.Clamp(num3, 0f, tile.position.y) : Mathf.Clamp(num3, 0f, 8f));
+		float start = ((direct == Direct.Left) ? (position.x - 1f) : ((direct == Direct.Right) ? (position.x + 1f) : ((direct != Direct.Up) ? (position.y - 1f) : (position.y + 1f))));
+		float end = ((direct == Direct.Left) ? 0f : ((direct == Direct.Right) ? 8f : ((direct == Direct.Up) ? topTile.position.y : 0f)));
+		start = ((!IsHorizontal(direct)) ? Mathf.Clamp(start, 0f, topTile.position.y) : Mathf.Clamp(start, 0f, 8f));
 		if (isInBoard && IsVertical(direct))
 		{
 			// When isInBoard is set, vertical scans are limited to the nine visible rows, offset
 			// by NumRowBelow.
-			num3 = Mathf.Clamp(num3, NumRowBelow, NumRowBelow + 9 - 1);
-			num4 = Mathf.Clamp(num4, NumRowBelow, NumRowBelow + 9 - 1);
+			start = Mathf.Clamp(start, NumRowBelow, NumRowBelow + NUM_ROW - 1);
+			end = Mathf.Clamp(end, NumRowBelow, NumRowBelow + NUM_ROW - 1);
 		}
-		float num5 = ((!(num4 > num3)) ? (-1) : 1);
+		float sign = ((end <= start) ? (-1) : 1);
 		// An explicit step overrides the end cell. The loop runs step + 1 times, so a step of 2
 		// visits three cells.
-		int num6 = (step.HasValue ? step.Value : ((int)Mathf.Abs(num4 - num3)));
-		int num7 = 0;
-		while (num7 <= num6)
+		int steps = (step.HasValue ? step.Value : ((int)Mathf.Abs(end - start)));
+		int i = 0;
+		while (i <= steps)
 		{
-			float num8 = num3 + (float)num7 * num5;
-			num7++;
-			Vector2 vector = ((!IsHorizontal(direct)) ? new Vector2(num, num8) : new Vector2(num8, num2));
-			Tile box = GetBox(vector);
+			float value = start + i * sign;
+			i++;
+			Vector2 cell = ((!IsHorizontal(direct)) ? new Vector2(col, value) : new Vector2(value, row));
+			Tile box = GetBox(cell);
 			// skip drops a cell and keeps scanning, while forBreak ends the scan before adding
 			// that cell.
 			if (skip(box))
@@ -507,7 +504,7 @@ public class TileRegion : MonoBehaviour
 			{
 				break;
 			}
-			list.Add(vector);
+			list.Add(cell);
 		}
 		return list;
 	}
@@ -558,9 +555,9 @@ public class TileRegion : MonoBehaviour
 		{
 			return null;
 		}
-		for (float num = aboveTile.position.y; num >= 0f; num -= 1f)
+		for (float y = aboveTile.position.y; y >= 0f; y -= 1f)
 		{
-			Vector2 position = new Vector2(col, num);
+			Vector2 position = new Vector2(col, y);
 			Tile box = GetBox(position);
 			if (box != null && match(box))
 			{
@@ -573,7 +570,7 @@ public class TileRegion : MonoBehaviour
 	public List<Tile> GetHighestTiles(Predicate<Tile> match)
 	{
 		List<Tile> list = new List<Tile>();
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < NUM_COL; i++)
 		{
 			list.Add(GetHighestTile(i, match));
 		}
@@ -602,9 +599,9 @@ public class TileRegion : MonoBehaviour
 
 	public List<Vector2> GetPositionsInRow(int row)
 	{
-		Vector2 vector = new Vector2(0f, row);
-		List<Vector2> positions = GetPositions(vector, Direct.Right, true, (Tile x) => false, (Tile x) => false);
-		positions.Insert(0, vector);
+		Vector2 start = new Vector2(0f, row);
+		List<Vector2> positions = GetPositions(start, Direct.Right, true, (Tile x) => false, (Tile x) => false);
+		positions.Insert(0, start);
 		return positions;
 	}
 
@@ -633,13 +630,13 @@ public class TileRegion : MonoBehaviour
 
 	public Vector2 GetBoxPosition(Vector3 position)
 	{
-		Vector3 vector = base.transform.InverseTransformPoint(position);
+		Vector3 localPosition = transform.InverseTransformPoint(position);
 		float tileSize = GetTileSize();
-		int num = (int)Mathf.Floor(vector.x / tileSize);
-		int num2 = (int)Mathf.Floor(vector.y / tileSize);
+		int col = (int)Mathf.Floor(localPosition.x / tileSize);
+		int row = (int)Mathf.Floor(localPosition.y / tileSize);
 		// Screen coordinates are local to the visible window, so rows scrolled off below are added
 		// back to get the grid row.
-		return new Vector2(num, num2) + (float)NumRowBelow * Vector2.up;
+		return new Vector2(col, row) + NumRowBelow * Vector2.up;
 	}
 
 	public List<Tile> GetTilesExplodedByBomb(Tile bomb)
@@ -675,22 +672,20 @@ public class TileRegion : MonoBehaviour
 		// it at the top of its column.
 		if (Utils.IsGiftBox(box))
 		{
-			int num = (int)box.position.y;
-			int num2 = (int)box.position.x;
-			Tile tile = SpawnItem("p", num, num2);
-			giftPets.Add(tile);
-			RemoveBoxFromList(tile);
+			Tile pet = SpawnItem("p", (int)box.position.y, (int)box.position.x);
+			giftPets.Add(pet);
+			RemoveBoxFromList(pet);
 		}
-		int num3 = (int)box.position.x;
+		int col = (int)box.position.x;
 		// When the top tile of a column goes, the next tile below becomes the top.
-		if (aboveTiles[num3] == box)
+		if (aboveTiles[col] == box)
 		{
-			aboveTiles[num3] = GetBelowTile(box.position);
+			aboveTiles[col] = GetBelowTile(box.position);
 		}
 		if (Utils.IsBombBox(box) || Utils.IsColorBombBox(box))
 		{
 			Sound.instance.Play(Sound.Others.Bomb);
-			UnityEngine.Object.Instantiate(MonoUtil.instance.bombExplosion, box.transform.position - Vector3.forward, Quaternion.identity);
+			Instantiate(MonoUtil.instance.bombExplosion, box.transform.position - Vector3.forward, Quaternion.identity);
 		}
 		if (Utils.IsBombBox(box))
 		{
@@ -718,19 +713,19 @@ public class TileRegion : MonoBehaviour
 		onRemoveBoxes(boxes.Count);
 		// Tiles that must be unlocked are only unlocked in this call. They are not removed and
 		// leave no gap for boxes above to fall into.
-		List<Tile> list = boxes.FindAll(Utils.MustBeUnlock);
-		List<Tile> list2 = boxes.Except(list).ToList();
-		if (list.Count > 0)
+		List<Tile> toUnlock = boxes.FindAll(Utils.MustBeUnlock);
+		List<Tile> toRemove = boxes.Except(toUnlock).ToList();
+		if (toUnlock.Count > 0)
 		{
-			beingUnlockedBoxes.AddRange(list);
-			UnlockBoxes(list);
+			beingUnlockedBoxes.AddRange(toUnlock);
+			UnlockBoxes(toUnlock);
 			Sound.instance.Play(Sound.Others.LockCrash);
 		}
-		if (list2.Count > 0)
+		if (toRemove.Count > 0)
 		{
-			beingRemovedBoxes.AddRange(list2);
-			Utils.MarkTiles(list2, Tile.Mark.MustRemove);
-			foreach (Tile item in list2)
+			beingRemovedBoxes.AddRange(toRemove);
+			Utils.MarkTiles(toRemove, Tile.Mark.MustRemove);
+			foreach (Tile item in toRemove)
 			{
 				RemoveBox(item, destroy);
 			}
@@ -760,21 +755,21 @@ public class TileRegion : MonoBehaviour
 		}
 		beingUnlockedBoxes.Clear();
 		
-		List<Vector2> list = beingRemovedBoxes.Select((Tile x) => x.position).ToList();
+		List<Vector2> positions = beingRemovedBoxes.Select((Tile x) => x.position).ToList();
 		beingRemovedBoxes.Clear();
 		// Empty cells under loose boxes are added as well, so boxes over gaps made by earlier
 		// moves also fall.
-		list.AddRange(GetMissingPositions());
-		list = list.Distinct().ToList();
-		UnlockNearBoxes(list);
-		foreach (Vector2 item in list)
+		positions.AddRange(GetMissingPositions());
+		positions = positions.Distinct().ToList();
+		UnlockNearBoxes(positions);
+		foreach (Vector2 item in positions)
 		{
 			int col = (int)item.x;
 			// Only gaps below the column's top tile can have boxes above them to drop.
-			if (aboveTiles[col] != null && !(item.y >= aboveTiles[col].position.y))
+			if (aboveTiles[col] != null && item.y < aboveTiles[col].position.y)
 			{
 
-				if (!(GetBox(item) != null))
+				if (GetBox(item) == null)
 				{
 
 					List<Tile> aboveBoxes = GetAboveBoxes(item, (Tile x) => false, Utils.IsFixedBox);
@@ -797,9 +792,9 @@ public class TileRegion : MonoBehaviour
 
 	private List<Vector2> GetMissingPositions()
 	{
-		List<Tile> list = GetBoxesInBoard().FindAll((Tile x) => !Utils.IsFixedBox(x));
-		List<Vector2> list2 = new List<Vector2>();
-		foreach (Tile item in list)
+		List<Tile> looseBoxes = GetBoxesInBoard().FindAll((Tile x) => !Utils.IsFixedBox(x));
+		List<Vector2> positions = new List<Vector2>();
+		foreach (Tile item in looseBoxes)
 		{
 			Vector2 position = item.position - Vector2.up;
 			if (IsInBoard(position))
@@ -807,11 +802,11 @@ public class TileRegion : MonoBehaviour
 				Tile box = GetBox(position);
 				if (box == null)
 				{
-					list2.Add(position);
+					positions.Add(position);
 				}
 			}
 		}
-		return list2;
+		return positions;
 	}
 
 	private void TranslateBoxes()
@@ -831,58 +826,58 @@ public class TileRegion : MonoBehaviour
 	{
 		// Two passes run, leftward and then rightward. Each pass repeats until no box moves,
 		// because one slide can open room for another.
-		for (int num = stoneRows.Count - 1; num >= 0; num--)
+		for (int i = stoneRows.Count - 1; i >= 0; i--)
 		{
-			int num2 = stoneRows[num];
+			int row = stoneRows[i];
 			// Stone rows scrolled below the view are ignored.
-			if (num2 < NumRowBelow)
+			if (row < NumRowBelow)
 			{
 				continue;
 			}
-			List<Tile> slotsInRow = GetSlotsInRow(num2);
-			List<List<Tile>> arrList = CUtils.GetArrList(slotsInRow, Utils.IsStone);
-			foreach (List<Tile> item in arrList)
+			List<Tile> slotsInRow = GetSlotsInRow(row);
+			List<List<Tile>> stoneRuns = CUtils.GetArrList(slotsInRow, Utils.IsStone);
+			foreach (List<Tile> stones in stoneRuns)
 			{
 				// This finds the nearest non-stone cell to the left of a run of stones. If there
 				// is none, boxes have nowhere to slide.
-				List<Vector2> positions = GetPositions(item[0].position, Direct.Left, true, Utils.IsStone, (Tile x) => false);
+				List<Vector2> positions = GetPositions(stones[0].position, Direct.Left, true, Utils.IsStone, (Tile x) => false);
 				if (positions.Count == 0)
 				{
 					continue;
 				}
-				foreach (Tile item2 in item)
+				foreach (Tile stone in stones)
 				{
-					if (IsAbleToMove(item2, Direct.Left))
+					if (IsAbleToMove(stone, Direct.Left))
 					{
-						hasMove |= MoveBoxesOnStone(item2, positions[0], Direct.Left);
+						hasMove |= MoveBoxesOnStone(stone, positions[0], Direct.Left);
 					}
 				}
 			}
 		}
-		for (int num3 = stoneRows.Count - 1; num3 >= 0; num3--)
+		for (int i = stoneRows.Count - 1; i >= 0; i--)
 		{
-			int num4 = stoneRows[num3];
-			if (num4 < NumRowBelow)
+			int row = stoneRows[i];
+			if (row < NumRowBelow)
 			{
 				continue;
 			}
-			List<Tile> slotsInRow2 = GetSlotsInRow(num4);
-			List<List<Tile>> arrList2 = CUtils.GetArrList(slotsInRow2, Utils.IsStone);
-			foreach (List<Tile> item3 in arrList2)
+			List<Tile> slotsInRow = GetSlotsInRow(row);
+			List<List<Tile>> stoneRuns = CUtils.GetArrList(slotsInRow, Utils.IsStone);
+			foreach (List<Tile> stones in stoneRuns)
 			{
-				List<Vector2> positions2 = GetPositions(item3[0].position, Direct.Right, true, Utils.IsStone, (Tile x) => false);
-				if (positions2.Count == 0)
+				List<Vector2> positions = GetPositions(stones[0].position, Direct.Right, true, Utils.IsStone, (Tile x) => false);
+				if (positions.Count == 0)
 				{
 					continue;
 				}
-				for (int num5 = item3.Count - 1; num5 >= 0; num5--)
+				for (int j = stones.Count - 1; j >= 0; j--)
 				{
-					Tile tile = item3[num5];
+					Tile stone = stones[j];
 					// The right pass only handles stones that could not shed their boxes to the
 					// left.
-					if (!IsAbleToMove(tile, Direct.Left))
+					if (!IsAbleToMove(stone, Direct.Left))
 					{
-						hasMove |= MoveBoxesOnStone(tile, positions2[0], Direct.Right);
+						hasMove |= MoveBoxesOnStone(stone, positions[0], Direct.Right);
 					}
 				}
 			}
@@ -908,13 +903,13 @@ public class TileRegion : MonoBehaviour
 		Tile box = GetBox(sidePos);
 		// The slide distance is the gap to the side cell, less one if that cell is taken, so the
 		// boxes stop beside it.
-		int num = (int)(sidePos - stone.position).x;
-		num = Mathf.Abs(num);
+		int step = (int)(sidePos - stone.position).x;
+		step = Mathf.Abs(step);
 		if (box != null)
 		{
-			num--;
+			step--;
 		}
-		return MoveBoxesHorizontal(aboveBoxes, direct, num);
+		return MoveBoxesHorizontal(aboveBoxes, direct, step);
 	}
 
 	private bool IsAbleToMove(Tile stone, Direct direct)
@@ -926,14 +921,14 @@ public class TileRegion : MonoBehaviour
 		}
 		Vector2 lastPos = positions[0];
 		Vector2 ontopStone = stone.position + Vector2.up;
-		int num = (int)Mathf.Abs(ontopStone.x - lastPos.x);
-		List<Tile> tiles = GetTiles(stone.position + Vector2.up, direct, num);
+		int step = (int)Mathf.Abs(ontopStone.x - lastPos.x);
+		List<Tile> tiles = GetTiles(stone.position + Vector2.up, direct, step);
 		return tiles.Find(Utils.IsStone) == null;
 	}
 
 	private void MoveBoxesOnGround()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < NUM_COL; i++)
 		{
 			List<Tile> boxesOnGround = GetBoxesOnGround(i);
 			hasMove |= MoveBoxesHorizontal(boxesOnGround, Direct.Left, null);
@@ -950,14 +945,14 @@ public class TileRegion : MonoBehaviour
 
 	private void UnlockNearBoxes(List<Vector2> removedBoxesPos)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (Vector2 item in removedBoxesPos)
 		{
-			List<Tile> list = GetSideBoxes(item).FindAll(Utils.IsNormalMasked);
-			UnlockBoxes(list);
-			num += list.Count;
+			List<Tile> masked = GetSideBoxes(item).FindAll(Utils.IsNormalMasked);
+			UnlockBoxes(masked);
+			count += masked.Count;
 		}
-		if (num > 0)
+		if (count > 0)
 		{
 			Sound.instance.Play(Sound.Others.LockCrash);
 		}
@@ -978,13 +973,13 @@ public class TileRegion : MonoBehaviour
 		{
 			foreach (Vector2 boxVector in boxVectors)
 			{
-				Vector2 vector = boxVector + moveVector;
+				Vector2 target = boxVector + moveVector;
 				// x may equal 9 in this check; an occupied cell at x = 9 still blocks the move.
-				if (vector.x < 0f || vector.x > 9f)
+				if (target.x < 0f || target.x > NUM_COL)
 				{
 					return false;
 				}
-				if (GetBox(vector) != null)
+				if (GetBox(target) != null)
 				{
 					return false;
 				}
@@ -993,8 +988,8 @@ public class TileRegion : MonoBehaviour
 		}
 		// For a vertical move, only the end cell in the moving direction is checked. This assumes
 		// the list is a single contiguous column from bottom to top.
-		Vector2 vector2 = ((direct == Direct.Up) ? boxVectors[boxVectors.Count - 1] : boxVectors[0]);
-		Vector2 position = vector2 + moveVector;
+		Vector2 end = ((direct == Direct.Up) ? boxVectors[boxVectors.Count - 1] : boxVectors[0]);
+		Vector2 position = end + moveVector;
 		if (position.y < 0f)
 		{
 			return false;
@@ -1010,12 +1005,12 @@ public class TileRegion : MonoBehaviour
 
 	private int GetMoveStep(List<Vector2> boxes, Direct direct)
 	{
-		int num = 0;
-		while (IsAbleToMove(boxes, direct, num + 1))
+		int step = 0;
+		while (IsAbleToMove(boxes, direct, step + 1))
 		{
-			num++;
+			step++;
 		}
-		return num;
+		return step;
 	}
 
 	private Vector2 GetMoveVector(Direct direct, int step = 1)
@@ -1077,11 +1072,11 @@ public class TileRegion : MonoBehaviour
 			for (int i = 1; i < boxes.Count; i++)
 			{
 				List<Tile> range = boxes.GetRange(0, boxes.Count - i);
-				int moveStep2 = GetMoveStep(range, direct);
-				if (moveStep2 > 0)
+				int rangeMoveStep = GetMoveStep(range, direct);
+				if (rangeMoveStep > 0)
 				{
-					int num = ((!maxStep.HasValue) ? moveStep2 : Mathf.Min(moveStep2, maxStep.Value));
-					MoveBoxes(range, direct, num);
+					int rangeStep = ((!maxStep.HasValue) ? rangeMoveStep : Mathf.Min(rangeMoveStep, maxStep.Value));
+					MoveBoxes(range, direct, rangeStep);
 					MoveBoxesDown(range);
 					MoveBoxesDown(boxes.Except(range).ToList());
 					return true;
@@ -1089,8 +1084,8 @@ public class TileRegion : MonoBehaviour
 			}
 			return false;
 		}
-		int num2 = ((!maxStep.HasValue) ? moveStep : Mathf.Min(moveStep, maxStep.Value));
-		MoveBoxes(boxes, direct, num2);
+		int step = ((!maxStep.HasValue) ? moveStep : Mathf.Min(moveStep, maxStep.Value));
+		MoveBoxes(boxes, direct, step);
 		MoveBoxesDown(boxes);
 		return true;
 	}
@@ -1123,15 +1118,15 @@ public class TileRegion : MonoBehaviour
 		DoMoveBoxes(boxes, direct, step, (!IsHorizontal(direct)) ? 0.02f : 0f);
 	}
 
-	private void DoMoveBoxes(List<Tile> boxes, Direct direct, int step, float delay = 0f, float speed = 5f)
+	private void DoMoveBoxes(List<Tile> boxes, Direct direct, int step, float delay = 0f, float speed = Tile.DEFAULT_SPEED)
 	{
 		movingBoxes.AddRange(boxes);
 		Vector2 moveVector = GetMoveVector(direct, step);
-		int num = 0;
+		int i = 0;
 		foreach (Tile box in boxes)
 		{
-			box.MoveBy(moveVector, speed, delay * (float)num);
-			num++;
+			box.MoveBy(moveVector, speed, delay * i);
+			i++;
 		}
 	}
 
@@ -1139,30 +1134,30 @@ public class TileRegion : MonoBehaviour
 	{
 		foreach (Tile box in boxes)
 		{
-			int num = (int)box.position.x;
-			float num2 = NumRowBelow;
-			List<List<Tile>> list = CUtils.Split(GetSlotsInBoard(num), (Tile x) => x == null);
+			int col = (int)box.position.x;
+			float landingY = NumRowBelow;
+			List<List<Tile>> runs = CUtils.Split(GetSlotsInBoard(col), (Tile x) => x == null);
 			// The search runs from the highest run of filled slots downward, for the first one
 			// whose top cell has visible room above it. A stone run above the pet is never used as
 			// the landing point.
-			for (int num3 = list.Count - 1; num3 >= 0; num3--)
+			for (int i = runs.Count - 1; i >= 0; i--)
 			{
-				List<Tile> list2 = list[num3];
-				Tile tile = list2[list2.Count - 1];
-				if (IsInBoard(tile.position + Vector2.up) && (!Utils.IsStone(tile) || !(tile.position.y > box.position.y)))
+				List<Tile> run = runs[i];
+				Tile tile = run[run.Count - 1];
+				if (IsInBoard(tile.position + Vector2.up) && (!Utils.IsStone(tile) || tile.position.y <= box.position.y))
 				{
-					num2 = tile.position.y + 1f;
+					landingY = tile.position.y + 1f;
 					break;
 				}
 			}
-			int num4 = (int)(num2 - box.position.y);
-			box.position = box.position + Vector2.up * num4;
+			int step = (int)(landingY - box.position.y);
+			box.position = box.position + Vector2.up * step;
 			Add2ListBox(box);
-			if (aboveTiles[num] == null || !(num2 < aboveTiles[num].position.y))
+			if (aboveTiles[col] == null || landingY >= aboveTiles[col].position.y)
 			{
-				aboveTiles[num] = box;
+				aboveTiles[col] = box;
 			}
-			DoMoveBoxes(CUtils.ToList(box), Direct.Up, num4);
+			DoMoveBoxes(CUtils.ToList(box), Direct.Up, step);
 		}
 	}
 
@@ -1183,8 +1178,8 @@ public class TileRegion : MonoBehaviour
 		// This is the time for the slower rocket to cross its side (0.2 s per cell) plus 0.3 s.
 		// Settling begins only after it ends. A rocket at x = 2 waits max(2, 6) * 0.2 + 0.3 = 1.5
 		// s.
-		float num = Mathf.Max(rocket.position.x, 9f - rocket.position.x - 1f) * 0.2f + 0.3f;
-		Timer.Schedule(this, num, delegate
+		float flightTime = Mathf.Max(rocket.position.x, NUM_COL - rocket.position.x - 1f) * 0.2f + 0.3f;
+		Timer.Schedule(this, flightTime, delegate
 		{
 			// The full row count is reported once the flight ends. Tiles hit in flight also report
 			// through RemoveBoxes.
@@ -1196,7 +1191,7 @@ public class TileRegion : MonoBehaviour
 	private IEnumerator FireRocket(Tile rocket, Direct direct)
 	{
 		GameObject prefab = ((direct == Direct.Right) ? MonoUtil.instance.rocketRight : MonoUtil.instance.rocketLeft);
-		GameObject rocketObj = UnityEngine.Object.Instantiate(prefab, rocket.transform.position - Vector3.forward, Quaternion.identity);
+		GameObject rocketObj = Instantiate(prefab, rocket.transform.position - Vector3.forward, Quaternion.identity);
 		rocketObj.transform.SetParent(transform);
 		rocketObj.transform.localScale = Vector3.one * 1.5f;
 		iTween.MoveBy(rocketObj, iTween.Hash("x", (direct == Direct.Left) ? (-8) : 8, "speed", 4.5f, "easetype", iTween.EaseType.linear));
@@ -1204,7 +1199,7 @@ public class TileRegion : MonoBehaviour
 		for (int i = 0; i < positions.Count; i++)
 		{
 			Vector3 position = Utils.GetWorldPosition(Utils.GetBoardPosition(positions[i])) - Vector3.forward;
-			UnityEngine.Object.Instantiate(MonoUtil.instance.bombExplosion, position, Quaternion.identity);
+			Instantiate(MonoUtil.instance.bombExplosion, position, Quaternion.identity);
 			Tile slot = GetBox(positions[i]);
 			if (Utils.IsExplodedByRocket(slot))
 			{
@@ -1218,29 +1213,29 @@ public class TileRegion : MonoBehaviour
 	{
 		Vector2 moveVector = GetMoveVector(direct, step);
 		Vector2 position = boxes[0].position;
-		int num = (int)position.x;
-		int num2 = (int)(position + moveVector).x;
-		Tile tile = aboveTiles[num];
-		Tile tile2 = aboveTiles[num2];
-		Tile tile3 = boxes[boxes.Count - 1];
+		int fromCol = (int)position.x;
+		int toCol = (int)(position + moveVector).x;
+		Tile fromTop = aboveTiles[fromCol];
+		Tile toTop = aboveTiles[toCol];
+		Tile lastBox = boxes[boxes.Count - 1];
 		// The moved column's top tile is assumed to be the last box in the list.
-		if (tile2 == null || tile3.position.y > tile2.position.y)
+		if (toTop == null || lastBox.position.y > toTop.position.y)
 		{
-			aboveTiles[num2] = tile3;
+			aboveTiles[toCol] = lastBox;
 		}
-		if (tile3 == tile)
+		if (lastBox == fromTop)
 		{
-			aboveTiles[num] = GetBelowTile(boxes[0].position);
+			aboveTiles[fromCol] = GetBelowTile(boxes[0].position);
 		}
 	}
 
 	public Tile GetBelowTile(Vector2 position)
 	{
 		Tile result = null;
-		for (Vector2 vector = position; result == null && vector.y >= 0f; )
+		for (Vector2 below = position; result == null && below.y >= 0f; )
 		{
-			vector -= Vector2.up;
-			result = GetBox(vector);
+			below -= Vector2.up;
+			result = GetBox(below);
 		}
 		return result;
 	}
@@ -1248,11 +1243,11 @@ public class TileRegion : MonoBehaviour
 	public List<Tile> GetTilesAround(Vector2 center, int radius)
 	{
 		List<Tile> list = new List<Tile>();
-		int num = (int)center.x;
-		int num2 = (int)center.y;
-		for (int i = num - radius; i <= num + radius; i++)
+		int centerX = (int)center.x;
+		int centerY = (int)center.y;
+		for (int i = centerX - radius; i <= centerX + radius; i++)
 		{
-			for (int j = num2 - radius; j <= num2 + radius; j++)
+			for (int j = centerY - radius; j <= centerY + radius; j++)
 			{
 				Vector2 position = new Vector2(i, j);
 				Tile box = GetBox(position);
@@ -1269,13 +1264,13 @@ public class TileRegion : MonoBehaviour
 	{
 		// A position is in the board only if it lies in the 9 x 9 window that starts at row
 		// NumRowBelow.
-		Vector2 vector = position - (float)NumRowBelow * Vector2.up;
-		return position.x >= 0f && position.x < 9f && vector.y >= 0f && vector.y < 9f;
+		Vector2 boardPosition = position - NumRowBelow * Vector2.up;
+		return position.x >= 0f && position.x < NUM_COL && boardPosition.y >= 0f && boardPosition.y < NUM_ROW;
 	}
 
 	public float GetTileSize()
 	{
-		return 64f;
+		return Tile.SIZE;
 	}
 
 	private void ResetAllTileMark()
@@ -1457,7 +1452,7 @@ public class TileRegion : MonoBehaviour
 			int nMove = MainController.instance.topInfo.remainingMove;
 			for (int i = 0; i < nMove; i++)
 			{
-				ShowPlusScore(base.transform.position + new Vector3(UnityEngine.Random.Range(0.5f, 5f), UnityEngine.Random.Range(0.5f, 5f)), 100);
+				ShowPlusScore(transform.position + new Vector3(UnityEngine.Random.Range(0.5f, 5f), UnityEngine.Random.Range(0.5f, 5f)), 100);
 				yield return new WaitForSeconds(0.5f);
 				MainController.instance.topInfo.currentScore += 100;
 				MainController.instance.topInfo.UpdateStars();
@@ -1470,11 +1465,11 @@ public class TileRegion : MonoBehaviour
 
 	private bool IsUsableTile(Tile tile)
 	{
-		bool flag = Utils.IsBombBox(tile) || Utils.IsColorBombBox(tile);
-		bool flag2 = Utils.IsNormalBox(tile) || Utils.IsGiftBox(tile);
+		bool isBomb = Utils.IsBombBox(tile) || Utils.IsColorBombBox(tile);
+		bool isGroup = Utils.IsNormalBox(tile) || Utils.IsGiftBox(tile);
 		// A bomb or colour bomb needs any selection at all, while normal and gift boxes need at
 		// least two in the group.
-		return flag && selectedBoxes.Count > 0 || (flag2 && selectedBoxes.Count >= 2);
+		return isBomb && selectedBoxes.Count > 0 || (isGroup && selectedBoxes.Count >= 2);
 	}
 
 	public void OnPointerExit(Tile tile)
@@ -1553,10 +1548,10 @@ public class TileRegion : MonoBehaviour
 		{
 			if (Utils.IsIced(tile))
 			{
-				Tile tile2 = GetBelowTile(tile.position);
+				Tile belowTile = GetBelowTile(tile.position);
 				// Ice breaks only on a vertical move that lands on a tile able to break it, or on
 				// the floor row.
-				if ((Utils.IsAbleToUnlockIce(tile2) || tile.position.y == 0f) && tile.currentMove.moveVector.y != 0f)
+				if ((Utils.IsAbleToUnlockIce(belowTile) || tile.position.y == 0f) && tile.currentMove.moveVector.y != 0f)
 				{
 					objectsCauseLocking.Add(tile);
 					// The tile is added and removed around the unlock so that settling is
@@ -1597,12 +1592,12 @@ public class TileRegion : MonoBehaviour
 
 	private void ShowPlusScore(Vector3 position, int score)
 	{
-		PlusScore plusScore = UnityEngine.Object.Instantiate(plusScorePrefab, base.transform.position, Quaternion.identity);
-		plusScore.transform.SetParent(base.transform);
-		plusScore.transform.localScale = base.transform.localScale;
+		PlusScore plusScore = Instantiate(plusScorePrefab, transform.position, Quaternion.identity);
+		plusScore.transform.SetParent(transform);
+		plusScore.transform.localScale = transform.localScale;
 		plusScore.transform.position = position;
 		plusScore.SetText("+" + score);
-		UnityEngine.Object.Destroy(plusScore.gameObject, 0.6f);
+		Destroy(plusScore.gameObject, 0.6f);
 	}
 
 	private enum Direct
