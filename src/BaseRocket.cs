@@ -105,7 +105,7 @@ public class BaseRocket : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         isFlying = true;
 
         //do the fire effect
-        GameObject laserObj = Instantiate(MonoUtil.instance.laser, transform.position, Quaternion.identity) as GameObject;
+        GameObject laserObj = Instantiate(MonoUtil.instance.laser, transform.position, Quaternion.identity);
 
         //auto destroy the laser after 1 seconds
         Destroy(laserObj,1);

@@ -80,7 +80,7 @@ public class Booster : CMonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         isDragging = true;
 
         BoosterNumber--;
-        currentBooster = Instantiate(boosterPrefab, transform.position, transform.rotation) as GameObject;
+        currentBooster = Instantiate(boosterPrefab, transform.position, transform.rotation);
         currentBooster.transform.SetParent(mainUI);
         currentBooster.transform.localScale = Vector3.one;
     }

@@ -114,7 +114,7 @@ public class MonoUtil : MonoBehaviour {
 		beingHighlighted = true;
 
 		foreach (Vector3 pos in positions) {
-			GameObject o = Instantiate (boxHighlight, pos, Quaternion.identity) as GameObject;
+			GameObject o = Instantiate (boxHighlight, pos, Quaternion.identity);
 			o.transform.SetParent (highlightRegion);
 			highlights.Add (o);
 		}
@@ -138,7 +138,7 @@ public class MonoUtil : MonoBehaviour {
 
 		highlightedTiles.AddRange (tiles);
 		foreach (Tile tile in tiles) {
-			GameObject o = Instantiate (boxHighlight, tile.transform.position, Quaternion.identity) as GameObject;
+			GameObject o = Instantiate (boxHighlight, tile.transform.position, Quaternion.identity);
 			// Parented to the tile, so the highlight follows the tile as it moves.
 			o.transform.SetParent (tile.transform);
 			highlights.Add (o);
