@@ -33,9 +33,9 @@ public class BoosterDialog : Dialog {
 		Sound.instance.PlayButton (Sound.Button.Default);
 		// Charges the total shown in the price label, which matches only after UpdatePrice has run
 		// for the current amount and type.
-		int amoundToBuy = int.Parse (price.text);
-		if (CurrencyController.GetBalance () >= amoundToBuy) {
-			CurrencyController.DebitBalance(amoundToBuy);
+		int amountToBuy = int.Parse (price.text);
+		if (CurrencyController.GetBalance () >= amountToBuy) {
+			CurrencyController.DebitBalance(amountToBuy);
 			BoosterController.instance.GetBooster(currentType).BoosterNumber += amount.Number;
 		} else {
 			Toast.instance.ShowMessage("Not enough rubies!", 2);

@@ -84,8 +84,8 @@ public class LevelDialog : Dialog {
 			if(indexAvatar >= 3){
 				break;
 			}
-			int frienScore = FaceController.GetFriendScore(indexes [i], level);
-			if (frienScore > myScore || checkMe) {
+			int friendScore = FaceController.GetFriendScore(indexes [i], level);
+			if (friendScore > myScore || checkMe) {
 				Bravivio.Utils.LoadPhoto(avatars[indexAvatar], FaceController.GetFriendAvatarUrl(indexes[i]));
 				indexAvatar ++;
 			} else if (!checkMe  && indexAvatar < 3 && myScore > 0) {

@@ -24,7 +24,7 @@ public class StartLevelDialog : Dialog
 
     public void SetInfo(int level)
     {
-        CExtension.SetText(title, "LEVEL " + level);
+        title.SetText("LEVEL " + level);
         currentLevel = level;
         int numstar = LevelController.GetNumStar(level);
         star1.gameObject.SetActive(numstar >= 1);
@@ -43,9 +43,9 @@ public class StartLevelDialog : Dialog
         // highest score first.
         friendPassed.Sort(delegate(int x, int y)
         {
-            int xScored = FaceController.GetFriendScore(x, level);
+            int xScore = FaceController.GetFriendScore(x, level);
             int yScore = FaceController.GetFriendScore(y, level);
-            return xScored.CompareTo(yScore);
+            return xScore.CompareTo(yScore);
         });
         friendPassed.Reverse();
         int myScore = FaceController.GetMyScore(level);
