@@ -74,15 +74,15 @@ public class FreeCoinDialog : Dialog {
 	private void UpdateItemsOnStart(){
 		// Check button like page
 		if(CUtils.IsLikedFbPage(ConfigController.Config.facebookPageID)){
-			contentTransform.GetChild (0).gameObject.SetActive (false);
+			contentTransform.GetChild (LIKE).gameObject.SetActive (false);
 		}
 		// Check button rate game;
 		if (CUtils.IsGameRated ()) {
-			contentTransform.GetChild (3).gameObject.SetActive (false);
+			contentTransform.GetChild (RATE).gameObject.SetActive (false);
 		}
 		// Check level
 		if (LevelController.GetCurrentLevel () < 3) {
-			contentTransform.GetChild (3).gameObject.SetActive (false);
+			contentTransform.GetChild (RATE).gameObject.SetActive (false);
 		}
 		// Check rewarded video available
 		if (AdmobController.instance.rewardBasedVideo != null) {

@@ -144,10 +144,10 @@ public class LevelDialog : Dialog {
 	{
 		base.OnDialogCompleteClosed ();
 		if (loadMap) {
-			CUtils.LoadScene (1);
+			CUtils.LoadScene ((int)Scene.LEVEL);
 		}
 		if (loadLevel) {
-			CUtils.LoadScene (2);
+			CUtils.LoadScene ((int)Scene.GAME);
 		}
 	}
 }

@@ -57,7 +57,7 @@ public class MapController : BaseController {
 	public void Update () {
 
 		if ((Input.GetKeyDown (KeyCode.Escape) && !DialogController.instance.IsDialogShowing ())) {
-			CUtils.LoadScene (0);
+			CUtils.LoadScene ((int)Scene.HOME);
 		}
 	}
 

@@ -9,7 +9,7 @@ public class MapMenu : MonoBehaviour {
 	/// Ons the back click.
 	/// </summary>
 	public void OnBackClick() {
-		CUtils.LoadScene (0);
+		CUtils.LoadScene ((int)Scene.HOME);
 		Sound.instance.PlayButton (Sound.Button.Default);
 	}
 

@@ -132,7 +132,7 @@ namespace Bravivio {
 			if (itemType.Length < 2) {
 				return false;
 			}
-			return itemType.IndexOf ('m') != -1 && IsNormalBox (itemType [0] + ""); // one of 01234
+			return itemType.IndexOf (Constants.MASK) != -1 && IsNormalBox (itemType [0] + ""); // one of 01234
 		}
 
 		public static bool IsIced(string itemType) {
@@ -141,7 +141,7 @@ namespace Bravivio {
 			}
 			// Unlike the masked and locked checks, the first character is not checked: any code of
 			// length 2 or more containing 'i' counts as iced.
-			return itemType.IndexOf ('i') != -1;
+			return itemType.IndexOf (Constants.ICE) != -1;
 		}
 		public static bool IsCageWithPet (string itemType) {
 			return itemType == "cp";
@@ -154,7 +154,7 @@ namespace Bravivio {
 			if (itemType.Length < 2) {
 				return false;
 			}
-			return itemType.IndexOf ('l') != -1 && IsNormalBox (itemType [0] + ""); // one of 01234
+			return itemType.IndexOf (Constants.LOCK) != -1 && IsNormalBox (itemType [0] + ""); // one of 01234
 		}
 		public static  bool IsNormalBox (string itemType) {
 			// Only single-character codes count, so "2i" is not a normal box.
