@@ -9,7 +9,7 @@ public class BoardTests : Play
 		return screen.Split('\n').Skip(1).Take(9).Sum(line => line.Substring(2).Split(' ').Count(c => c == code));
 	}
 
-	/// <summary>Job 4: a tap clears a group, uses a move, scores 10+20+..., the boxes above fall and slide along the ground.</summary>
+	/// <summary>A tap clears a group, uses a move, scores 10+20+..., the boxes above fall and slide along the ground.</summary>
 	[Fact]
 	public void TapClearsGroupAndBoxesFallAndSlide()
 	{
@@ -25,7 +25,7 @@ public class BoardTests : Play
 		Assert.Equal(".", Cell(8, 0));
 	}
 
-	/// <summary>Job 5: a colour bomb clears its colour, a bomb 3x3 with the wood and a caged pet, a tapped rocket its row, firing once; ice landing on a box stays.</summary>
+	/// <summary>A colour bomb clears its colour, a bomb 3x3 with the wood and a caged pet, a tapped rocket its row, firing once; ice landing on a box stays.</summary>
 	[Fact]
 	public void SpecialTilesClearWhatTheyHit()
 	{
@@ -44,7 +44,7 @@ public class BoardTests : Play
 		Assert.Equal("bi1", Cell(4, 1) + Cell(4, 0));
 	}
 
-	/// <summary>Job 6: a pet reaching row 0 is rescued: +1 pet, +1000 points.</summary>
+	/// <summary>A pet reaching row 0 is rescued: +1 pet, +1000 points.</summary>
 	[Fact]
 	public void PetOnBottomRowIsRescued()
 	{

@@ -11,7 +11,7 @@ public class BoosterTests : Play
 		return string.Join("\n", counts.Select(c => c + ": " + n));
 	}
 
-	/// <summary>Job 10: each booster dropped on the board does its work without a move; an invalid drop flies back refunded; counts are saved.</summary>
+	/// <summary>Each booster dropped on the board does its work without a move; an invalid drop flies back refunded; counts are saved.</summary>
 	[Fact]
 	public void BoostersWorkByDragAndDrop()
 	{
@@ -53,7 +53,7 @@ public class BoosterTests : Play
 		Assert.Contains("BombCount: 1", screen);
 	}
 
-	/// <summary>Job 11: each booster unlocks at its level, with its guide once and only at that exact level.</summary>
+	/// <summary>Each booster unlocks at its level, with its guide once and only at that exact level.</summary>
 	[Fact]
 	public void BoostersUnlockWithGuideOnce()
 	{
@@ -73,7 +73,7 @@ public class BoosterTests : Play
 		Assert.Contains("dialogs: none", StartLevel(5));
 	}
 
-	/// <summary>Job 12: a booster at 0 opens its dialog; the price follows the amount; Buy charges rubies or toasts; + opens the shop.</summary>
+	/// <summary>A booster at 0 opens its dialog; the price follows the amount; Buy charges rubies or toasts; + opens the shop.</summary>
 	[Fact]
 	public void BuyBoosterWithRubies()
 	{
@@ -105,7 +105,7 @@ public class BoosterTests : Play
 		Host.SetPointer(Vector3.zero, false);
 	}
 
-	/// <summary>Job 13: from level 3 the score charges the rocket; at 2000 it activates; dropped on a column it clears it, elsewhere it returns.</summary>
+	/// <summary>From level 3 the score charges the rocket; at 2000 it activates; dropped on a column it clears it, elsewhere it returns.</summary>
 	[Fact]
 	public void RocketMeterChargesAndFires()
 	{

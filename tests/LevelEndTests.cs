@@ -16,7 +16,7 @@ public class LevelEndTests : Play
 		return Do("tap 1 0", "wait 2", "tap 6 0", "wait 20");
 	}
 
-	/// <summary>Job 7: the banner shows level, moves, score and pets, and fills the star bar and stars as the score grows.</summary>
+	/// <summary>The banner shows level, moves, score and pets, and fills the star bar and stars as the score grows.</summary>
 	[Fact]
 	public void BannerShowsProgress()
 	{
@@ -33,7 +33,7 @@ public class LevelEndTests : Play
 		Assert.Equal("**-", Stars());
 	}
 
-	/// <summary>Job 8: goals met show the rescue banner, the moves left are auto-played, then the complete banner and the win dialog.</summary>
+	/// <summary>Goals met show the rescue banner, the moves left are auto-played, then the complete banner and the win dialog.</summary>
 	[Fact]
 	public void GoalsMetEndsInWin()
 	{
@@ -52,7 +52,7 @@ public class LevelEndTests : Play
 		Assert.Equal("win", Object.FindObjectOfType<LevelDialog>().status.sprite.name);
 	}
 
-	/// <summary>Job 8: the last move used without the goals shows the out-of-moves banner and the lose dialog; RetryCenter replays.</summary>
+	/// <summary>The last move used without the goals shows the out-of-moves banner and the lose dialog; RetryCenter replays.</summary>
 	[Fact]
 	public void OutOfMovesEndsInLoss()
 	{
@@ -69,7 +69,7 @@ public class LevelEndTests : Play
 		Assert.Contains("Level: Level 1\nMoves: 15", Do("click RetryCenter"));
 	}
 
-	/// <summary>Job 8: a move that leaves no combination ends the level in the lose dialog.</summary>
+	/// <summary>A move that leaves no combination ends the level in the lose dialog.</summary>
 	[Fact]
 	public void NoCombinationEndsInLoss()
 	{
@@ -89,7 +89,7 @@ public class LevelEndTests : Play
 		Assert.Equal("lose", Object.FindObjectOfType<LevelDialog>().status.sprite.name);
 	}
 
-	/// <summary>Job 9: the win dialog shows stars, goals and score (100 more for each move left), saves progress; Retry replays, Next and Quit go to the map.</summary>
+	/// <summary>The win dialog shows stars, goals and score (100 more for each move left), saves progress; Retry replays, Next and Quit go to the map.</summary>
 	[Fact]
 	public void ResultDialogSavesAndLeads()
 	{
