@@ -1166,11 +1166,11 @@ public class TileRegion : MonoBehaviour
 		Sound.instance.Play(Sound.Others.Rocket);
 		((Box)rocket).ExplodeEffect();
 		RemoveBoxes(CUtils.ToList(rocket), true, false);
-		List<Tile> tiles = GetTiles(rocket.position, Direct.Left, true, (Tile x) => x == null || !Utils.IsExplodedByRocket(x), (Tile x) => false);
-		List<Tile> tiles2 = GetTiles(rocket.position, Direct.Right, true, (Tile x) => x == null || !Utils.IsExplodedByRocket(x), (Tile x) => false);
+		List<Tile> leftTiles = GetTiles(rocket.position, Direct.Left, true, (Tile x) => x == null || !Utils.IsExplodedByRocket(x), (Tile x) => false);
+		List<Tile> rightTiles = GetTiles(rocket.position, Direct.Right, true, (Tile x) => x == null || !Utils.IsExplodedByRocket(x), (Tile x) => false);
 		List<Tile> list = new List<Tile>();
-		list.AddRange(tiles);
-		list.AddRange(tiles2);
+		list.AddRange(leftTiles);
+		list.AddRange(rightTiles);
 		list.Add(rocket);
 		List<Tile> removed = GetSlotsInRow((int)rocket.position.y).FindAll(Utils.IsExplodedByRocket);
 		StartCoroutine(FireRocket(rocket, Direct.Left));
