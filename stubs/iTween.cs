@@ -1,5 +1,5 @@
-// Stand-in for the iTween and iTweenPath plug-ins: tweens of position (by, to, along a path),
-// scale and rotation in world space, progressed by the player loop, with "oncomplete" sent by
+// Stand-in for the iTween and iTweenPath plug-ins: tweens of position (by, to, along a path) and
+// rotation in world space and of local scale, progressed by the player loop, with "oncomplete" sent by
 // name to the object (or "oncompletetarget") when they end.
 using System;
 using System.Collections;
@@ -149,9 +149,9 @@ public class iTween : MonoBehaviour
 	/// <summary>Sets the value at a fraction of the way along the points.</summary>
 	void Apply(float fraction)
 	{
-		float position = fraction * (points.Length - 1);
-		int segment = Math.Min((int)position, points.Length - 2);
-		Vector3 value = Vector3.Lerp(points[segment], points[segment + 1], position - segment);
+		float along = fraction * (points.Length - 1);
+		int segment = Math.Min((int)along, points.Length - 2);
+		Vector3 value = Vector3.Lerp(points[segment], points[segment + 1], along - segment);
 		if (kind == Kind.ScaleTo)
 		{
 			transform.localScale = value;
@@ -167,7 +167,7 @@ public class iTween : MonoBehaviour
 	}
 }
 
-/// <summary>A named path of nodes that iTween.GetPath hands out while the path is enabled.</summary>
+/// <summary>A named path of nodes that GetPath hands out while the path is enabled.</summary>
 public class iTweenPath : MonoBehaviour
 {
 	public string pathName = "";

@@ -54,10 +54,9 @@ namespace Facebook.Unity
 
 		public static void AppRequest(string message, FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			var result = new Result(IsLoggedIn ? null : "Not logged in");
 			if (callback != null)
 			{
-				callback(result);
+				callback(new Result(IsLoggedIn ? null : "Not logged in"));
 			}
 		}
 

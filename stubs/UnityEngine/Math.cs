@@ -131,7 +131,7 @@ namespace UnityEngine
 			return max <= min ? min : generator.Next(min, max);
 		}
 
-		/// <summary>max included, as Unity's.</summary>
+		/// <summary>max excluded here (Unity's includes it).</summary>
 		public static float Range(float min, float max)
 		{
 			return min + (float)generator.NextDouble() * (max - min);

@@ -114,8 +114,8 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 scale = lossyScale;
-			Vector3 d = point - position;
-			return new Vector3(d.x / scale.x, d.y / scale.y, scale.z == 0 ? 0 : d.z / scale.z);
+			Vector3 offset = point - position;
+			return new Vector3(offset.x / scale.x, offset.y / scale.y, scale.z == 0 ? 0 : offset.z / scale.z);
 		}
 	}
 
