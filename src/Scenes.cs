@@ -135,7 +135,7 @@ public static class Scenes
 		return dialog;
 	}
 
-	private static YesNoDialog YesNo<T>(string name) where T : YesNoDialog
+	private static T YesNo<T>(string name) where T : YesNoDialog
 	{
 		T dialog = DialogPrefab<T>(name);
 		MakeButton("Yes", dialog.transform, dialog, "OnYesClick");
@@ -170,7 +170,7 @@ public static class Scenes
 		quit.transform.Find("Yes").GetComponent<Button>().onClick.AddPersistentListener(quit, "QuitApplication");
 		Dialog promoteQuit = DialogPrefab<Dialog>("PromoteQuitDialog", true);
 
-		SettingsDialog settings = (SettingsDialog)YesNo<SettingsDialog>("SettingsDialog");
+		SettingsDialog settings = YesNo<SettingsDialog>("SettingsDialog");
 		settings.music = Make<Toggle>("MusicToggle", settings.transform);
 		settings.sound = Make<Toggle>("SoundToggle", settings.transform);
 		settings.music.onValueChanged.AddPersistentListener(settings, "OnTongleChanged");
@@ -266,12 +266,12 @@ public static class Scenes
 
 	private static GameObject Cover(string name)
 	{
-		return Make(name, prefabs, 0, 0, 64, 64);
+		return Make(name, prefabs, 0, 0, Tile.SIZE, Tile.SIZE);
 	}
 
 	private static void BuildBoardPrefabs()
 	{
-		boxPrefab = Make("Box", prefabs, 0, 0, 64, 64);
+		boxPrefab = Make("Box", prefabs, 0, 0, Tile.SIZE, Tile.SIZE);
 		Box box = boxPrefab.AddComponent<Box>();
 		box.types = new[] { "0", "1", "2", "3", "4", "b", "k", "r" };
 		box.sprites = Blanks("box", box.types.Length);
@@ -283,16 +283,16 @@ public static class Scenes
 		box.cagePrefab = Cover("Cage");
 		box.cagePrefab.AddComponent<Animator>();
 		Make("PetHolder", box.cagePrefab.transform);
-		petPrefab = Make("Pet", prefabs, 0, 0, 64, 64);
+		petPrefab = Make("Pet", prefabs, 0, 0, Tile.SIZE, Tile.SIZE);
 		petPrefab.AddComponent<Pet>();
 		MakeImage("Image", petPrefab.transform, "pet");
 		plusScorePrefab = Make("PlusScore", prefabs);
 		plusScorePrefab.AddComponent<PlusScore>().text = plusScorePrefab.AddComponent<Text>();
 		slotPrefab = Make("TileSlot", prefabs);
-		boosterIcons = Array.ConvertAll(new[] { "HammerIcon", "RocketIcon", "BombIcon", "CutterIcon", "ColorBombIcon" }, n => Make(n, prefabs, 0, 0, 64, 64));
-		boosterIcons[0].AddComponent<Animator>();
-		boosterIcons[1].AddComponent<BRocket>();
-		boosterIcons[4].AddComponent<Image>();
+		boosterIcons = Array.ConvertAll(new[] { "HammerIcon", "RocketIcon", "BombIcon", "CutterIcon", "ColorBombIcon" }, n => Make(n, prefabs, 0, 0, Tile.SIZE, Tile.SIZE));
+		boosterIcons[Booster.HAMMER].AddComponent<Animator>();
+		boosterIcons[Booster.ROCKET].AddComponent<BRocket>();
+		boosterIcons[Booster.COLOR_BOMB].AddComponent<Image>();
 		effects = Array.ConvertAll(new[] { "BombExplosion", "BoxHighlight", "Laser", "MaskExplosion", "LockExplosion", "IceExplosion", "RocketRight", "RocketLeft" }, n => Make(n, prefabs));
 	}
 
