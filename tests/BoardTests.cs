@@ -4,7 +4,7 @@ using Xunit;
 
 public class BoardTests : Play
 {
-	private int N(string code)
+	private int CountCells(string code)
 	{
 		return screen.Split('\n').Skip(1).Take(9).Sum(line => line.Substring(2).Split(' ').Count(c => c == code));
 	}
@@ -31,11 +31,11 @@ public class BoardTests : Play
 	{
 		StartLevel(3);
 		Do("tap 4 3", "wait 2");
-		Assert.Equal(0, N("0"));
+		Assert.Equal(0, CountCells("0"));
 		Assert.Contains("Score: 450", screen);
 		Do("tap 1 1", "wait 2");
 		Assert.Equal("...g4", Cell(0, 2) + Cell(1, 1) + Cell(2, 2) + Cell(3, 2));
-		Assert.Equal(1, N("w"));
+		Assert.Equal(1, CountCells("w"));
 		Assert.Contains("Pets: 1/2", screen);
 		Do("tap 8 0");
 		Assert.All(Enumerable.Range(2, 7), col => Assert.Equal(".", Cell(col, 0)));
@@ -52,7 +52,7 @@ public class BoardTests : Play
 		Do("tap 7 0", "wait 2");
 		Assert.Contains("Pets: 1/2", screen);
 		Assert.Contains("Score: 1160", screen);
-		Assert.Equal(1, N("p"));
+		Assert.Equal(1, CountCells("p"));
 	}
 
 	/// <summary>Falls: boxes above a removal fall, an iced one breaking on the floor; a locked box stays and holds those above it.</summary>
@@ -128,7 +128,7 @@ public class BoardTests : Play
 		StartLevel(2);
 		Do("tap 6 4", "wait 2");
 		Assert.Contains("Moves: 29", screen);
-		Assert.Equal(0, N("k"));
+		Assert.Equal(0, CountCells("k"));
 		Assert.Equal(Cell(6, 3), Cell(6, 2));
 		Assert.Equal("4", Cell(8, 2));
 		Do("tap 6 2", "wait 2");
@@ -142,7 +142,7 @@ public class BoardTests : Play
 	{
 		StartLevel(3);
 		Do("tap 6 1", "wait 2");
-		Assert.Equal(0, N("p"));
+		Assert.Equal(0, CountCells("p"));
 		Assert.Equal("cg", Cell(6, 0));
 		Assert.Equal(Box.BoxType.CageWithPet, ((Box)TileRegion.instance.GetBox(new Vector2(6, 0))).boxType);
 		Do("tap 8 0", "wait 3");

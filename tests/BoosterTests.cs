@@ -4,11 +4,11 @@ using Xunit;
 
 public class BoosterTests : Play
 {
-	private static readonly string[] counts = { "HammerCount", "RocketBoosterCount", "BombCount", "CutterCount", "ColorBombCount" };
+	private static readonly string[] countLabels = { "HammerCount", "RocketBoosterCount", "BombCount", "CutterCount", "ColorBombCount" };
 
 	private string Counts(int n)
 	{
-		return string.Join("\n", counts.Select(c => c + ": " + n));
+		return string.Join("\n", countLabels.Select(c => c + ": " + n));
 	}
 
 	/// <summary>Each booster dropped on the board does its work without a move; an invalid drop flies back refunded; counts are saved.</summary>
@@ -59,15 +59,15 @@ public class BoosterTests : Play
 	{
 		Assert.Contains("dialogs: none", StartLevel(6));
 		Assert.Contains("HammerCount: 3", screen);
-		Assert.DoesNotContain(counts[1], screen);
+		Assert.DoesNotContain(countLabels[Booster.ROCKET], screen);
 		for (int i = 0; i < 5; i++)
 		{
 			Program.Launch();
 			StartLevel(5 * i + 5);
 			Assert.Contains(BoosterController.GUIDE_MESSAGE[i], screen);
 			Assert.Contains("dialogs: GuideDialog(Clone)", screen);
-			Assert.All(counts.Take(i + 1), c => Assert.Contains(c + ": 3", screen));
-			Assert.All(counts.Skip(i + 1), c => Assert.DoesNotContain(c, screen));
+			Assert.All(countLabels.Take(i + 1), c => Assert.Contains(c + ": 3", screen));
+			Assert.All(countLabels.Skip(i + 1), c => Assert.DoesNotContain(c, screen));
 		}
 		Program.Launch();
 		Assert.Contains("dialogs: none", StartLevel(5));

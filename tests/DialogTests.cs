@@ -32,7 +32,7 @@ public class DialogTests : Play
 		Do("click Facebook", "click Play", "click Shop", "click FreeRubies");
 		string[] offers = { "Like", "Rate", "Invite", "Video" };
 		int[] paid = { 0, 30, 60, 90, 100 };
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < offers.Length; i++)
 		{
 			Assert.Contains("dialogs: FreeCoinDialog(Clone), OkDialog(Clone)", Do("click " + offers[i], "wait 2"));
 			Assert.Equal(paid[i], CurrencyController.GetBalance());
@@ -54,7 +54,7 @@ public class DialogTests : Play
 		Assert.Contains("dialogs: YesNoDialog(Clone)", Do("wait 1"));
 		Assert.Contains("dialogs: none", Do("key escape"));
 		DialogController.instance.ShowDialog(DialogType.EndLevel);
-		string screen = Do("key escape", "wait 1");
+		Do("key escape", "wait 1");
 		Assert.Contains("scene LEVEL", screen);
 		Assert.Contains("dialogs: LevelDialog(Clone)", screen);
 	}
