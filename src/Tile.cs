@@ -23,9 +23,9 @@ public class Tile : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 	public System.Action<Tile> onPointerDown, onPointerUp, onPointerEnter, onPointerExit, onTileUpdated;
 
 	/// <summary>
-	/// Row 0 is the top of the region, which includes rows hidden below the visible board.
+	/// Row 0 is the bottom of the region, which includes rows hidden below the visible board.
 	/// </summary>
-	public Vector2 position; //position relative to top of region
+	public Vector2 position; //position relative to bottom of region
 	public Vector2 boardPosition {
 		get {
 			// For example, with 2 rows below, y = 5 becomes board row 3.
