@@ -1,6 +1,6 @@
 // Stand-in for the iTween and iTweenPath plug-ins: tweens of position (by, to, along a path) and
-// rotation in world space and of local scale, progressed by the player loop, with "oncomplete" sent by
-// name to the object (or "oncompletetarget") when they end.
+// rotation in world space and of local scale, progressed by the player loop, with "oncomplete"
+// sent by name to the object (or "oncompletetarget") when they end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
